@@ -232,8 +232,8 @@ namespace CyroRo
 
 		/// <summary>
 		/// Loads one stage per call and returns the next stage number, so the caller can spread
-		/// loading over several frames. Stages 5 and 6 load nothing but still advance. It returns
-		/// -1 if the level file cannot be opened or is empty.
+		/// loading over several frames. It returns -1 if the level file cannot be opened or is
+		/// empty.
 		/// </summary>
 		public int load()
 		{
@@ -311,6 +311,28 @@ namespace CyroRo
 					gImgVernimb3WalkLeft = gPlatform.getResourceImage();
 					gImgVernimb3WalkRight = gPlatform.getResourceImage();
 					gImgVernimb3WalkUp = gPlatform.getResourceImage();
+				}
+				break;
+
+				case 5:
+				{
+					gImgVernimb2WalkDown = gPlatform.getResourceImage();
+					gImgVernimb2WalkLeft = gPlatform.getResourceImage();
+					gImgVernimb2WalkRight = gPlatform.getResourceImage();
+					gImgVernimb2WalkUp = gPlatform.getResourceImage();
+					gImgSirCooler = gPlatform.getResourceImage();
+					gImgSirCoolerShadow = gPlatform.getResourceImage();
+				}
+				break;
+
+				case 6:
+				{
+					gImgDroid1 = gPlatform.getResourceImage();
+					gImgDroid2 = gPlatform.getResourceImage();
+					gImgBoxDroidWalkDown = gPlatform.getResourceImage();
+					gImgBoxDroidWalkLeft = gPlatform.getResourceImage();
+					gImgBoxDroidWalkRight = gPlatform.getResourceImage();
+					gImgBoxDroidWalkUp = gPlatform.getResourceImage();
 				}
 				break;
 
@@ -603,7 +625,7 @@ namespace CyroRo
 		public void quitGame()
 		{
 			gState = STATE_START_GAME;
-			gGame.setScreen( Game.SCREEN_MENU );
+			gGame.setScreen( Prefs.SCREEN_MAIN_MENU );
 		}
 
 		private void update()
@@ -614,12 +636,12 @@ namespace CyroRo
 
 			// State 10 and level complete freeze the actors. During teleport only enemies and
 			// SirCoolers stop, while chests and babies keep updating.
-			if( state != 10 && state != Evdenia.STATE_LEVEL_COMPLETE )
+			if( state != 10 && state != Evdenia.STATE_TELEPORT_OUT )
 			{
 				int i;
 				int chestCount = 0;
 
-				if( state != Evdenia.STATE_TELEPORT )
+				if( state != Evdenia.STATE_COLLECT )
 				{
 					for( i = 0; i < gnEnemy; i++ )
 					{
@@ -655,7 +677,7 @@ namespace CyroRo
 
 					if( chestCount == 0 )
 					{
-						gEvdenia.setState( Evdenia.STATE_LEVEL_COMPLETE );
+						gEvdenia.setState( Evdenia.STATE_TELEPORT_OUT );
 					}
 				}
 
@@ -1056,7 +1078,7 @@ namespace CyroRo
 			for( int i = 0; i < gnEnemy; i++ )
 			{
 				Enemy e = gaEnemy[ i ];
-				e.setState( Enemy.STATE_ENEMY_KILLED );
+				e.setState( Enemy.STATE_DEAD );
 			}
 		}
 
@@ -1309,7 +1331,7 @@ namespace CyroRo
 		private void gameOver()
 		{
 			gState = STATE_START_GAME;
-			gGame.setScreen( Game.SCREEN_MENU );
+			gGame.setScreen( Prefs.SCREEN_MAIN_MENU );
 		}
 
 		private void levelComplete()
@@ -1329,7 +1351,7 @@ namespace CyroRo
 			{
 				gCurrentLevel = 0;
 
-				gGame.setScreen( Game.SCREEN_CREDITS );
+				gGame.setScreen( Prefs.SCREEN_CREDITS );
 
 				return;
 			}

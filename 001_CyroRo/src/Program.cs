@@ -1,5 +1,5 @@
 using Microsoft.Xna.Framework;
-using Platform;
+using PlatformLib;
 
 namespace CyroRo
 {

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -69,16 +68,16 @@ namespace CyroRo
 		}
 
 		/// <summary>
-		/// LoadGraphicsContent loads all content for graphic rendering.
+		/// LoadContent loads all content for graphic rendering.
 		/// </summary>
-		protected override void LoadGraphicsContent(bool loadAllContent)
+		protected override void LoadContent()
 		{
 		}
 
 		/// <summary>
-		/// UnloadGraphicsContent will unload all graphics content.
+		/// UnloadContent will unload all graphics content.
 		/// </summary>
-		protected override void UnloadGraphicsContent(bool unloadAllContent)
+		protected override void UnloadContent()
 		{
 		}
 
@@ -177,8 +176,14 @@ namespace CyroRo
 			}
 
 			// Key changes are delivered before the game processes this tick, and the platform
-			// updates after the game.
+			// updates after the game. Once the game has stopped the platform, its sounds are
+			// disposed, so the program ends instead.
 			gGame.process();
+			if (!gPlatform.isRunning())
+			{
+				this.Exit();
+				return;
+			}
 			gPlatform.update();
 			
 
@@ -191,7 +196,7 @@ namespace CyroRo
 		/// <param name="gameTime">Provides a snapshot of timing values.</param>
 		protected override void Draw(GameTime gameTime)
 		{
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+			spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 			gGame.paint();
 
 			spriteBatch.End();
@@ -199,10 +204,14 @@ namespace CyroRo
 			base.Draw(gameTime);
 		}
 
-		protected override void OnExiting(object sender, EventArgs args)
+		protected override void OnExiting(object sender, ExitingEventArgs args)
 		{
-			// The game is stopped before the base class handles the exit.
-			gGame.stop();
+			// The game is stopped before the base class handles the exit, unless it has already
+			// saved and stopped the platform itself.
+			if (gPlatform.isRunning())
+			{
+				gGame.stop();
+			}
 
 			base.OnExiting(sender, args);
 		}

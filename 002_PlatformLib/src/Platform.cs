@@ -358,7 +358,7 @@ namespace PlatformLib
         {
             // Alpha is cast to a byte, so values outside 0..255 wrap round instead of clamping.
             // For example, 256 becomes 0 and the image turns transparent.
-            gSB.Draw((Texture2D)src, new Rectangle(xDest, yDest, width, height), new Rectangle(xSrc, ySrc, width, height), new Color(255, 255, 255, (byte)alpha));
+            gSB.Draw((Texture2D)src, new Rectangle(xDest, yDest, width, height), new Rectangle(xSrc, ySrc, width, height), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
         }
         public void drawImage(Object src, int x, int y)
         {
@@ -366,7 +366,7 @@ namespace PlatformLib
         }
         public void drawImage(Object src, int x, int y, int alpha)
         {
-            gSB.Draw((Texture2D)src, new Vector2(x, y), new Color(255, 255, 255, (byte)alpha));
+            gSB.Draw((Texture2D)src, new Vector2(x, y), new Color((byte)255, (byte)255, (byte)255, (byte)alpha));
         }
         public void enableDebug(bool bDebug)
         {
@@ -511,12 +511,13 @@ namespace PlatformLib
         /// <summary>
         /// In lump mode the file is a list with one resource name per line, read in order by the
         /// getResource* and skip calls. Otherwise the name itself is the resource for
-        /// getResourceImage or getResourceRAW. Either way the name is prefixed with "resource\\".
+        /// getResourceImage or getResourceRAW. Either way the name is looked up in the "resource"
+        /// folder.
         /// </summary>
         public bool openResource(String szResFile, bool bLump)
         {
             gbLump = bLump;
-            szResFile = "resource\\" + szResFile;
+            szResFile = Path.Combine("resource", szResFile);
             if (bLump) {
                 gStream = null;
                 try
@@ -874,6 +875,13 @@ namespace PlatformLib
             soundbank.Dispose();
             wavebank.Dispose();
             engine.Dispose();
+        }
+        /// <summary>
+        /// False once stop() has run, so the host can end the program.
+        /// </summary>
+        public bool isRunning()
+        {
+            return m_bRunning;
         }
         public String getPlatformLocale()
         {
