@@ -56,9 +56,10 @@ namespace CyroRo
 		{
 			spriteBatch = new SpriteBatch(graphics.GraphicsDevice);
 
-			// PlatformFrame is completely independant, knowing nothing about the game
+			// PlatformFrame is completely independant, knowing nothing about the game. MonoGame
+			// leaves Title null until it is set, where XNA held the assembly's title.
 			gPlatform = new PlatformLib.Platform(
-				Services, graphics.GraphicsDevice, spriteBatch, Window.Title);
+				Services, graphics.GraphicsDevice, spriteBatch, Window.Title ?? GetType().Assembly.GetName().Name);
 
 			gGame = new Game();
 			// init needs the platform, so the platform must be built first.

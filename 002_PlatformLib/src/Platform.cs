@@ -115,6 +115,11 @@ namespace PlatformLib
         bool gbQuickAALine = true;
         GraphicsDevice gDC;
         SpriteBatch gSB;
+        /// <summary>
+        /// A white pixel stretched and tinted with the colour set by setColor for the rectangles.
+        /// </summary>
+        Texture2D gPixel;
+        Color gColor;
 
         private ContentManager content;
 
@@ -151,6 +156,8 @@ namespace PlatformLib
             gDC = dc;
             gSB = sb;
             gszApp = szApp;
+            gPixel = new Texture2D(dc, 1, 1);
+            gPixel.SetData(new Color[] { Color.White });
 
             content = new ContentManager(sc);
 
@@ -796,17 +803,29 @@ namespace PlatformLib
         public void setScreenClip(bool bClip)
         {
         }
+        /// <summary>
+        /// The colour is 0xRRGGBB, as for cls.
+        /// </summary>
         public void setColor(int rgb)
         {
+            gColor = new Color((byte)((rgb >> 16) & 0xff), (byte)((rgb >> 8) & 0xff), (byte)(rgb & 0xff));
         }
         public void setStrokeStyle(int style)
         {
         }
         public void fillRect(int x, int y, int w, int h)
         {
+            gSB.Draw(gPixel, new Rectangle(x, y, w, h), gColor);
         }
+        /// <summary>
+        /// A one-pixel outline around the w by h rectangle at x, y.
+        /// </summary>
         public void drawRect(int x, int y, int w, int h)
         {
+            fillRect(x, y, w, 1);
+            fillRect(x, y + h - 1, w, 1);
+            fillRect(x, y, 1, h);
+            fillRect(x + w - 1, y, 1, h);
         }
         public void setFont(object f)
         {
