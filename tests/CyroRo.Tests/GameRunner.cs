@@ -71,7 +71,7 @@ namespace CyroRo.Tests
 
         public static T Get<T>(object o, string field)
         {
-            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
+            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
         }
 
         /// <summary>The cue last started from a platform sound slot.</summary>
@@ -133,7 +133,10 @@ namespace CyroRo.Tests
             Until(() => Screen == Prefs.SCREEN_MAIN_MENU, 10, "main menu");
         }
 
-        /// <summary>New Game, past the buy-me screen and, for a later level, the level select.</summary>
+        /// <summary>
+        /// New Game, past the buy-me screen and, for a later level, the level select, until
+        /// Evdenia has teleported in and her first pause has run out.
+        /// </summary>
         public void PlayLevel(int level)
         {
             ToMainMenu();
@@ -146,6 +149,7 @@ namespace CyroRo.Tests
             }
             Until(() => Screen == Prefs.SCREEN_GAME && MainState == Main.STATE_UPDATE
                 && Evdenia.getState() == Evdenia.STATE_STANDING, 400, "level " + (level + 1) + " in play");
+            Frames(5);
             Assert.Equal(level, Main.gCurrentLevel);
         }
 
