@@ -154,11 +154,16 @@ namespace CyroRo.Tests
         }
 
         /// <summary>
-        /// Disposing a game shuts MonoGame's sound system down for good, so it is marked
-        /// uninitialised again for the next game this process starts.
+        /// MonoGame keeps its sound instances in one pool for the whole process, so the game's
+        /// sounds are stopped before it goes. Disposing a game shuts the sound system down for
+        /// good, so it is marked uninitialised again for the next game this process starts.
         /// </summary>
         public void Dispose()
         {
+            if (Platform.isRunning())
+            {
+                Platform.stop();
+            }
             Host.Dispose();
             typeof(SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         }
