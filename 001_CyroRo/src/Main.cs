@@ -634,8 +634,8 @@ namespace CyroRo
 
 			int state = gEvdenia.getState();
 
-			// State 10 and level complete freeze the actors. During teleport only enemies and
-			// SirCoolers stop, while chests and babies keep updating.
+			// Teleporting in (state 10) and out freeze the actors. While the babies are collected
+			// only enemies and SirCoolers stop, while chests and babies keep updating.
 			if( state != 10 && state != Evdenia.STATE_TELEPORT_OUT )
 			{
 				int i;
@@ -659,7 +659,7 @@ namespace CyroRo
 					gaChest[ i ].update();
 
 					// Babies report true while still animating. Once a reveal is under way and
-					// none report true, the level is set to complete.
+					// none report true, Evdenia teleports out, which ends the level.
 					if( gaEvdeniaBaby[ i ].update() )
 					{
 						chestCount++;
