@@ -570,9 +570,9 @@ namespace CyroRo
       
       if( this.gTimer > 0 )
       {
-        // Blinks every 2 ticks while invincible. When the count ends with gTimer at 1, the sprite
-        // stays hidden.
-        this.gPlatform.setSpriteVisible( this.gSprite, (( this.gTimer & 2 ) > 0 ) );
+        // Blinks every 2 ticks while invincible. The last tick, with gTimer at 1, shows the sprite
+        // again.
+        this.gPlatform.setSpriteVisible( this.gSprite, (( this.gTimer & 2 ) > 0 ) || this.gTimer == 1 );
         this.gTimer--;
       }
     }

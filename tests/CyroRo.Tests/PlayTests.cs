@@ -154,5 +154,25 @@ namespace CyroRo.Tests
                 Assert.Equal(0, run.Main.gCurrentLevel);
             });
         }
+
+        [Fact]
+        public void InvincibleEvdeniaBlinksThenStaysVisible()
+        {
+            GameRunner.OnGameThread(() =>
+            {
+                using var run = new GameRunner();
+                run.PlayLevel(0);
+                object sprite = run.Evdenia.getSprite();
+                run.Evdenia.setInvincible(9);
+                bool hidden = false;
+                run.Until(() =>
+                {
+                    hidden |= !GameRunner.Get<bool>(sprite, "gbVisible");
+                    return !run.Evdenia.isInvincible();
+                }, 20, "invincibility over");
+                Assert.True(hidden);
+                Assert.True(GameRunner.Get<bool>(sprite, "gbVisible"));
+            });
+        }
     }
 }
