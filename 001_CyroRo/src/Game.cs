@@ -211,7 +211,7 @@ namespace CyroRo
                     }
                     if (this.gMain.gbIsThrobbing)
                     {
-                        this.playSound(263);
+                        this.loopSound(263);
                     }
                     this.gMain.unpause();
                     this.process();

@@ -521,6 +521,8 @@ namespace CyroRo
 						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, 4, i % 11, i / 11, gImgDroid2, gImgDroid2, gImgDroid2, gImgDroid2 );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
+
+						gGame.gMusicGamePlaying = gGame.gMusicGame2;
 					}
 					break;
 
@@ -1186,7 +1188,7 @@ namespace CyroRo
 				&& anyOpen )
 			{
 				gbIsThrobbing = true;
-				gGame.playSound( 263 );
+				gGame.loopSound( 263 );
 			}
 			else if( gbIsThrobbing && !anyOpen )
 			{
