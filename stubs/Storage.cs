@@ -20,7 +20,7 @@ namespace Microsoft.Xna.Framework.Storage
         }
     }
 
-    public class StorageContainer
+    public class StorageContainer : IDisposable
     {
         public string Path { get; }
 
@@ -28,6 +28,12 @@ namespace Microsoft.Xna.Framework.Storage
         {
             Path = path;
             Directory.CreateDirectory(path);
+        }
+
+        // Files in the folder are written through as their streams close, so closing the
+        // container has nothing left to commit.
+        public void Dispose()
+        {
         }
     }
 }

@@ -112,12 +112,12 @@ namespace PlatformLib
         public void drawString(String s, int x, int y, int anchor, bool bBold, bool bWibble)
         {
             s = s.ToUpper();
-            // These shifts are applied to y before drawing. With BOTTOM, y is moved down by the
-            // full glyph height. With VCENTER, it moves down by half the height.
+            // These shifts are applied to y before drawing. With BOTTOM, y is moved up by the
+            // full glyph height. With VCENTER, it moves up by half the height.
             if ((anchor & Platform.BOTTOM) != 0) {
-                y += gHeight;
+                y -= gHeight;
             } else if ((anchor & Platform.VCENTER) != 0) {
-                y += gHeight >> 1;
+                y -= gHeight >> 1;
             }
             if ((anchor & Platform.HCENTER) != 0) {
                 x -= getStringLength(s) >> 1;

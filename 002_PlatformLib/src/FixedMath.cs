@@ -325,10 +325,10 @@ namespace PlatformLib
                     return 0;
             }
             // posX*1024 overflows once |posX| reaches about 2 million.
-            result = atan((posX * Platform.DEFAULTMATHSCALE) / posY);
-            if (posX > 0 && posY < 0 || posX < 0 && posY < 0)
+            result = atan((posX * Platform.DEFAULTMATHSCALE) / -posY);
+            if (posY > 0)
                 result += Platform.PI;
-            else if (posX < 0 && posY > 0)
+            else if (posX < 0)
                 result += Platform.PI * 2;
             return result;
         }

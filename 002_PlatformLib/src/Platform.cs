@@ -658,6 +658,7 @@ namespace PlatformLib
             {
                 return false;
             }
+            m_szFile = Path.Combine("resource", m_szFile);
             return true;
         }
 
@@ -733,6 +734,7 @@ namespace PlatformLib
                 catch (FileNotFoundException)
                 {
                     // Return if no file exists.
+                    container.Dispose();
                     return null;
                 }
                 int i;
@@ -743,6 +745,7 @@ namespace PlatformLib
                     }
                     stream.Close();
                 }
+                container.Dispose();
                 return m_aByte;
             }
         }
@@ -777,6 +780,7 @@ namespace PlatformLib
                     }
                     stream.Close();
                 }
+                container.Dispose();
             }
             return true;
         }
