@@ -10,7 +10,7 @@ namespace CyroRo
         /// These are sound ids picked at random when the main menu opens; each low byte gives a
         /// 1-based gaSFX slot.
         /// </summary>
-        private int[] gaSFX_ID_Title = {260, 259};
+        private int[] gaSFX_ID_Title = {Prefs.SFX_BLOBIIIT, Prefs.SFX_EVDENIA};
         private const int TOTAL_LOAD_STAGES = 13;
         private const int STAGE_LOAD_MUSIC = 10;
         private const int STAGE_LOAD_SFX = 11;
@@ -25,15 +25,29 @@ namespace CyroRo
             'U', 'V', 'W', 'X', 'Y', 'Z', '.', '-', '!', '?'
         };
         private int[] FONT_SPRITE_WIDTHS = {
-            26, 27, 28, 28, 26, 27, 27, 29, 17, 30, 26, 25, 28, 29, 29, 24, 26, 29, 28, 26, 25,
-            27, 29, 26, 27, 28, 15, 24, 17, 26
+            Prefs.FONT_SPRITE_WIDTH_A, Prefs.FONT_SPRITE_WIDTH_B, Prefs.FONT_SPRITE_WIDTH_C,
+            Prefs.FONT_SPRITE_WIDTH_D, Prefs.FONT_SPRITE_WIDTH_E, Prefs.FONT_SPRITE_WIDTH_F,
+            Prefs.FONT_SPRITE_WIDTH_G, Prefs.FONT_SPRITE_WIDTH_H, Prefs.FONT_SPRITE_WIDTH_I,
+            Prefs.FONT_SPRITE_WIDTH_J, Prefs.FONT_SPRITE_WIDTH_K, Prefs.FONT_SPRITE_WIDTH_L,
+            Prefs.FONT_SPRITE_WIDTH_M, Prefs.FONT_SPRITE_WIDTH_N, Prefs.FONT_SPRITE_WIDTH_O,
+            Prefs.FONT_SPRITE_WIDTH_P, Prefs.FONT_SPRITE_WIDTH_Q, Prefs.FONT_SPRITE_WIDTH_R,
+            Prefs.FONT_SPRITE_WIDTH_S, Prefs.FONT_SPRITE_WIDTH_T, Prefs.FONT_SPRITE_WIDTH_U,
+            Prefs.FONT_SPRITE_WIDTH_V, Prefs.FONT_SPRITE_WIDTH_W, Prefs.FONT_SPRITE_WIDTH_X,
+            Prefs.FONT_SPRITE_WIDTH_Y, Prefs.FONT_SPRITE_WIDTH_Z, Prefs.FONT_SPRITE_WIDTH_DOT,
+            Prefs.FONT_SPRITE_WIDTH_DASH, Prefs.FONT_SPRITE_WIDTH_EXCLAIM, Prefs.FONT_SPRITE_WIDTH_QUESTION
         };
         /// <summary>
         /// These are the top-left positions of the five level screens on the picker page;
         /// LEVEL_TV_Y uses the same slot order.
         /// </summary>
-        private int[] LEVEL_TV_X = {46, 202, 356, 118, 276};
-        private int[] LEVEL_TV_Y = {100, 100, 100, 265, 265};
+        private int[] LEVEL_TV_X = {
+            Prefs.LEVEL_SCREEN_TV_1_X, Prefs.LEVEL_SCREEN_TV_2_X, Prefs.LEVEL_SCREEN_TV_3_X,
+            Prefs.LEVEL_SCREEN_TV_4_X, Prefs.LEVEL_SCREEN_TV_5_X
+        };
+        private int[] LEVEL_TV_Y = {
+            Prefs.LEVEL_SCREEN_TV_1_Y, Prefs.LEVEL_SCREEN_TV_2_Y, Prefs.LEVEL_SCREEN_TV_3_Y,
+            Prefs.LEVEL_SCREEN_TV_4_Y, Prefs.LEVEL_SCREEN_TV_5_Y
+        };
         private PlatformLib.Platform gPlatform;
         private Main gMain;
         public int giStrings;
@@ -65,7 +79,7 @@ namespace CyroRo
         /// The first load finishes on the intro splash; a language reload finishes on the screen
         /// that opened options.
         /// </summary>
-        private int giScreenAfterLoad = 12;
+        private int giScreenAfterLoad = Prefs.SCREEN_INTRO;
         /// <summary>
         /// -1 means no static animation is running; otherwise this is the level whose screen shows
         /// static.
@@ -77,7 +91,7 @@ namespace CyroRo
         public bool gbMusic = true;
         public bool gbSFX = true;
         private bool gbVibrate;
-        public object[] gImgHelp = new object[2];
+        public object[] gImgHelp = new object[Prefs.NUM_HELP_PAGES];
         public object gSpriteSoftkey;
         public object gSpriteStatic;
         public object gSpritePointer;
@@ -96,7 +110,7 @@ namespace CyroRo
         public object gMusicGamePlaying;
         public object gMusicGame1;
         public object gMusicGame2;
-        private object[] gaSFX = new object[35];
+        private object[] gaSFX = new object[Prefs.SFX_TOTAL_SFX];
         private string[] gaStringsHelp;
         private string[] gaStringsMainMenu;
         private string[] gaStringsPauseMenu;
@@ -113,13 +127,13 @@ namespace CyroRo
         public void init(PlatformLib.Platform p)
         {
             this.gPlatform = p;
-            p.setScreenWidth(528);
-            p.setScreenHeight(480);
-            p.setFPS(25);
-            p.setProperty(9, 0);
-            p.setProperty(10, 0);
-            this.gFontMenu = this.gPlatform.getFont(1, 2, 2);
-            this.gFontHelp = this.gPlatform.getFont(1, 2, 2);
+            p.setScreenWidth(Prefs.SCREEN_WIDTH);
+            p.setScreenHeight(Prefs.SCREEN_HEIGHT);
+            p.setFPS(Prefs.FPS);
+            p.setProperty(Platform.PROP_SCREEN_X, Prefs.SCREEN_X);
+            p.setProperty(Platform.PROP_SCREEN_Y, Prefs.SCREEN_Y);
+            this.gFontMenu = this.gPlatform.getFont(Platform.FACE_PROPORTIONAL, Prefs.MENU_FONT_STYLE, Prefs.MENU_FONT_SIZE);
+            this.gFontHelp = this.gPlatform.getFont(Platform.FACE_PROPORTIONAL, Prefs.HELP_FONT_STYLE, Prefs.HELP_FONT_SIZE);
             this.gMain = new Main(p, this);
             // Without saved data the locale is chosen by prefix match of the platform locale
             // against Text.LOCALES; if nothing matches it stays 0.
@@ -162,11 +176,11 @@ namespace CyroRo
             // When leaving gameplay (9) or loading (0), any throbbing loop and the game tracks are
             // stopped and title music resumes, so title music is restarted on every transition
             // away from those screens.
-            if (prevScreen == 9 || prevScreen == 0)
+            if (prevScreen == Prefs.SCREEN_GAME || prevScreen == Prefs.SCREEN_LOAD)
             {
                 if (this.gMain.gbIsThrobbing)
                 {
-                    this.stopSound(263);
+                    this.stopSound(Prefs.SFX_DOORTHROB);
                 }
                 if (this.gbMusic)
                 {
@@ -179,70 +193,69 @@ namespace CyroRo
                 }
             }
             this.giScreen = screen;
-            int i = screen;
-            switch (i)
+            switch (screen)
             {
-                case 12:
+                case Prefs.SCREEN_INTRO:
                     this.giScreenTimer = 0;
                     this.giScreenFade = 0;
                     this.gImgIntroScreen = this.gImgCheekyPresents;
                     break;
                     
-                case 2:
+                case Prefs.SCREEN_TITLE:
                     this.giScreenTimer = 0;
                     break;
                     
-                case 3:
+                case Prefs.SCREEN_MAIN_MENU:
                     this.giScreenTimer = 0;
                     this.playSound(this.gaSFX_ID_Title[this.gPlatform.random(this.gaSFX_ID_Title.Length)]);
                     this.gbKeyPause = false;
                     break;
                     
-                case 6:
+                case Prefs.SCREEN_OPTIONS_MENU:
                     this.giLocaleTmp = this.giLocale;
                     break;
                     
                 // Entering gameplay runs one process() call straight away, so the game advances a
                 // frame before the next paint.
-                case 9:
+                case Prefs.SCREEN_GAME:
                     if (this.gbMusic)
                     {
                         this.gPlatform.stopSound(this.gMusicTitle);
                     }
                     if (this.gMain.gbIsThrobbing)
                     {
-                        this.loopSound(263);
+                        this.loopSound(Prefs.SFX_DOORTHROB);
                     }
                     this.gMain.unpause();
                     this.process();
                     break;
                     
-                case 4:
+                case Prefs.SCREEN_PAUSE_MENU:
                     this.gMain.pause();
                     break;
                     
-                case 7:
+                case Prefs.SCREEN_CREDITS:
                     this.giScreenTimer = 0;
                     break;
                     
                 // The picker shows levels in pages of five: gLevelTmp is the first level of the
                 // page and giMenuItemSelected is the slot 0 to 4. For example, level 12 gives page
                 // 10, slot 2. This case returns before the selection reset at the end.
-                case 10:
+                case Prefs.SCREEN_SELECT_LEVEL:
                     // From pause the picker opens on the current level and Back returns to pause;
                     // otherwise it opens on the highest unlocked level and Back returns to the
                     // main menu.
-                    if (prevScreen == 4)
+                    if (prevScreen == Prefs.SCREEN_PAUSE_MENU)
                     {
-                        this.giMenuItemSelected = this.gMain.gCurrentLevel % 5;
+                        this.giMenuItemSelected = this.gMain.gCurrentLevel % Prefs.LEVEL_SCREEN_NUM_TVS;
                         this.gLevelTmp = this.gMain.gCurrentLevel - this.giMenuItemSelected;
-                        this.giScreenNext = 4;
+                        this.giScreenNext = Prefs.SCREEN_PAUSE_MENU;
                     }
                     else
                     {
-                        this.giMenuItemSelected = this.gMain.gHighestLevel % 5;
+                        this.giMenuItemSelected = this.gMain.gHighestLevel % Prefs.LEVEL_SCREEN_NUM_TVS;
                         this.gLevelTmp = this.gMain.gHighestLevel - this.giMenuItemSelected;
-                        this.giScreenNext = 3;
+                        this.giScreenNext = Prefs.SCREEN_MAIN_MENU;
                     }
                     return true;
             }
@@ -256,16 +269,16 @@ namespace CyroRo
             if (this.gbKeySelect)
             {
                 this.gbKeySelect = false;
-                this.setScreen(2);
+                this.setScreen(Prefs.SCREEN_TITLE);
                 return;
             }
             // Each splash is held for 75 frames (3 s), then cross-fades at 4 alpha per frame,
             // about 64 frames, before the timer restarts for the next image.
-            if (this.giScreenTimer == 75)
+            if (this.giScreenTimer == Prefs.NUM_INTRO_SCREEN_FRAMES)
             {
                 if (this.giScreenFade == 0)
                 {
-                    this.giScreenFade += 4;
+                    this.giScreenFade += Prefs.INTRO_SCREEN_FADE_PER_FRAME;
                     if (this.gImgIntroScreen == this.gMain.gImgMenuBackground)
                     {
                         this.gImgOutroScreen = this.gMain.gImgMenuBackground;
@@ -285,11 +298,11 @@ namespace CyroRo
                     }
                     else
                     {
-                        this.setScreen(2);
+                        this.setScreen(Prefs.SCREEN_TITLE);
                     }
                     return;
                 }
-                this.giScreenFade += 4;
+                this.giScreenFade += Prefs.INTRO_SCREEN_FADE_PER_FRAME;
                 if (this.giScreenFade > 255)
                 {
                     this.giScreenTimer = 0;
@@ -306,18 +319,18 @@ namespace CyroRo
         private void processTitleScreen()
         {
             this.gbKeySelect = false;
-            this.setScreen(3);
+            this.setScreen(Prefs.SCREEN_MAIN_MENU);
         }
 
         private void processCreditsScreen()
         {
             this.giScreenTimer++;
             // Credits close on select or after 200 frames (8 s).
-            if (this.gbKeySelect || this.giScreenTimer == 200)
+            if (this.gbKeySelect || this.giScreenTimer == Prefs.NUM_CREDITS_SCREEN_FRAMES)
             {
                 this.giScreenTimer = 0;
                 this.gbKeySelect = false;
-                this.setScreen(3);
+                this.setScreen(Prefs.SCREEN_MAIN_MENU);
             }
         }
 
@@ -328,14 +341,14 @@ namespace CyroRo
             if (this.giFingerFrameCount > 0)
             {
                 this.giFingerFrameCount++;
-                if (this.giFingerFrameCount == 12)
+                if (this.giFingerFrameCount == Prefs.LEVEL_SCREEN_POINTER_FINGERDOWN_FRAMES)
                 {
                     this.giFingerFrameCount = 0;
                     this.gbKeySelect = false;
                     this.gPlatform.setSpriteFrame(this.gSpritePointer, 0);
                     this.gMain.gCurrentLevel = this.gLevelTmp + this.giMenuItemSelected;
-                    this.gMain.setState(3);
-                    this.setScreen(9);
+                    this.gMain.setState(Main.STATE_SPAWN_LEVEL);
+                    this.setScreen(Prefs.SCREEN_GAME);
                 }
             }
             else if (this.gbKeySelect)
@@ -358,7 +371,7 @@ namespace CyroRo
                         else
                         {
                             this.giMenuItemSelected = 0;
-                            this.gLevelTmp += 5;
+                            this.gLevelTmp += Prefs.LEVEL_SCREEN_NUM_TVS;
                         }
                     }
                 }
@@ -371,19 +384,19 @@ namespace CyroRo
                     else if (this.gLevelTmp >= 4)
                     {
                         this.giMenuItemSelected = 4;
-                        this.gLevelTmp -= 5;
+                        this.gLevelTmp -= Prefs.LEVEL_SCREEN_NUM_TVS;
                     }
                 }
                 if (this.gbKeyPgUp && this.gLevelTmp >= 4)
                 {
                     this.giMenuItemSelected = 0;
-                    this.gLevelTmp -= 5;
+                    this.gLevelTmp -= Prefs.LEVEL_SCREEN_NUM_TVS;
                 }
                 // Paging down is allowed only if the next page's first level is already unlocked.
-                if (this.gbKeyPgDn && this.gLevelTmp + 5 <= this.gMain.gHighestLevel)
+                if (this.gbKeyPgDn && this.gLevelTmp + Prefs.LEVEL_SCREEN_NUM_TVS <= this.gMain.gHighestLevel)
                 {
                     this.giMenuItemSelected = 0;
-                    this.gLevelTmp += 5;
+                    this.gLevelTmp += Prefs.LEVEL_SCREEN_NUM_TVS;
                 }
                 // Direction and paging flags are consumed each frame so a held key moves one step
                 // per press.
@@ -399,14 +412,14 @@ namespace CyroRo
                     // on this page shows static. The range is capped at 5 and uses gHighestLevel -
                     // gLevelTmp, so the highest level itself is not picked when fewer than five
                     // are shown.
-                    if (this.giTVStaticAnim == -1 && this.gPlatform.random(100) == 1)
+                    if (this.giTVStaticAnim == -1 && this.gPlatform.random(Prefs.LEVEL_SCREEN_STATIC_OCCURANCE) == 1)
                     {
                         int loop = this.gMain.gHighestLevel - this.gLevelTmp;
-                        if (loop > 5)
+                        if (loop > Prefs.LEVEL_SCREEN_NUM_TVS)
                         {
-                            loop = 5;
+                            loop = Prefs.LEVEL_SCREEN_NUM_TVS;
                         }
-                        this.playSound(287);
+                        this.playSound(Prefs.SFX_TV_STATIC);
                         this.giTVStaticAnim = this.gLevelTmp + this.gPlatform.random(loop);
                     }
                 }
@@ -426,31 +439,31 @@ namespace CyroRo
                 // would collide.
                 if (str == Text.gaszStrings[this.giStrings + Text.STR_START_GAME])
                 {
-                    this.setScreen(1);
+                    this.setScreen(Prefs.SCREEN_BUYME);
                     return;
                 }
                 else
                 {
                     if (str == Text.gaszStrings[this.giStrings + Text.STR_OPTIONS])
                     {
-                        this.giScreenNext = 3;
-                        this.setScreen(6);
+                        this.giScreenNext = Prefs.SCREEN_MAIN_MENU;
+                        this.setScreen(Prefs.SCREEN_OPTIONS_MENU);
                         return;
                     }
                     else
                     {
                         if (str == Text.gaszStrings[this.giStrings + Text.STR_HELP])
                         {
-                            this.giScreenNext = 3;
-                            this.setScreen(13);
+                            this.giScreenNext = Prefs.SCREEN_MAIN_MENU;
+                            this.setScreen(Prefs.SCREEN_HELP_FIRST);
                             return;
                         }
                         else
                         {
                             if (str == Text.gaszStrings[this.giStrings + Text.STR_CREDITS])
                             {
-                                this.giScreenNext = 3;
-                                this.setScreen(7);
+                                this.giScreenNext = Prefs.SCREEN_MAIN_MENU;
+                                this.setScreen(Prefs.SCREEN_CREDITS);
                                 return;
                             }
                             else
@@ -484,11 +497,11 @@ namespace CyroRo
                     // After 200 idle frames (8 s at 25 FPS) the main menu goes back to the intro
                     // splash sequence.
                     this.giScreenTimer++;
-                    if (this.giScreenTimer == 200)
+                    if (this.giScreenTimer == Prefs.NUM_MAIN_MENU_IDLE_FRAMES)
                     {
                         this.giScreenTimer = 0;
                         this.giScreenFade = 0;
-                        this.setScreen(12);
+                        this.setScreen(Prefs.SCREEN_INTRO);
                         return;
                     }
                     this.gPlatform.updateBitmapFontSineString(this.gBMPFontMenu);
@@ -529,7 +542,7 @@ namespace CyroRo
                             // Re-entering loading at stage 12 only rebuilds the string sets and
                             // the bitmap font for the new locale. Graphics, music and sounds from
                             // the earlier stages stay loaded.
-                            this.giLoadStage = 12;
+                            this.giLoadStage = STAGE_LOAD_LANGUAGE;
                             if (this.giLocale == 0)
                             {
                                 this.gbBitmapFont = true;
@@ -541,7 +554,7 @@ namespace CyroRo
                                 this.gbBitmapFont = true;
                                 this.gbBitmapHelp = this.gbBitmapCredits = false;
                             }
-                            this.setScreen(0);
+                            this.setScreen(Prefs.SCREEN_LOAD);
                         }
                         else
                         {
@@ -588,33 +601,33 @@ namespace CyroRo
                 this.giMenuItemSelected = 0;
                 if (str == Text.gaszStrings[this.giStrings + Text.STR_CONTINUE])
                 {
-                    this.setScreen(9);
+                    this.setScreen(Prefs.SCREEN_GAME);
                     return;
                 }
                 else
                 {
                     if (str == Text.gaszStrings[this.giStrings + Text.STR_SELECT_LEVEL])
                     {
-                        this.setScreen(10);
+                        this.setScreen(Prefs.SCREEN_SELECT_LEVEL);
                         return;
                     }
                     else
                     {
                         if (str == Text.gaszStrings[this.giStrings + Text.STR_OPTIONS])
                         {
-                            this.giScreenNext = 4;
-                            this.setScreen(6);
+                            this.giScreenNext = Prefs.SCREEN_PAUSE_MENU;
+                            this.setScreen(Prefs.SCREEN_OPTIONS_MENU);
                             return;
                         }
                         else if (str == Text.gaszStrings[this.giStrings + Text.STR_HELP])
                         {
-                            this.giScreenNext = 4;
-                            this.setScreen(13);
+                            this.giScreenNext = Prefs.SCREEN_PAUSE_MENU;
+                            this.setScreen(Prefs.SCREEN_HELP_FIRST);
                             return;
                         }
                         else
                         {
-                            this.setScreen(5);
+                            this.setScreen(Prefs.SCREEN_QUIT_GAME);
                             return;
                         }
                     }
@@ -623,7 +636,7 @@ namespace CyroRo
             else if (this.gbKeyPause)
             {
                 this.gbKeyPause = false;
-                this.setScreen(9);
+                this.setScreen(Prefs.SCREEN_GAME);
             }
             else
             {
@@ -640,13 +653,13 @@ namespace CyroRo
                 if (this.giMenuItemSelected == 0)
                 {
                     this.gMain.quitGame();
-                    this.setScreen(2);
+                    this.setScreen(Prefs.SCREEN_TITLE);
                     return;
                 }
                 else
                 {
                     this.giMenuItemSelected = 0;
-                    this.setScreen(4);
+                    this.setScreen(Prefs.SCREEN_PAUSE_MENU);
                     return;
                 }
             }
@@ -654,7 +667,7 @@ namespace CyroRo
             {
                 this.gbKeyPause = false;
                 this.giMenuItemSelected = 0;
-                this.setScreen(4);
+                this.setScreen(Prefs.SCREEN_PAUSE_MENU);
                 return;
             }
             else
@@ -668,7 +681,7 @@ namespace CyroRo
         {
             // Only help pages 13 to 15 are handled here, although this method is the default case
             // of process() and so is also reached for any unlisted screen number.
-            if (this.giScreen < 13 || this.giScreen > 15)
+            if (this.giScreen < Prefs.SCREEN_HELP_FIRST || this.giScreen > 15)
             {
                 return;
             }
@@ -702,7 +715,7 @@ namespace CyroRo
                 this.gPlatform.stopSound(this.gMusicGame1);
                 this.gPlatform.stopSound(this.gMusicGame2);
             }
-            this.gMain.gEvdenia.setState(9);
+            this.gMain.gEvdenia.setState(Evdenia.STATE_DEAD);
         }
 
         private void processGame()
@@ -711,7 +724,7 @@ namespace CyroRo
             {
                 this.gbKeyPause = false;
                 this.gbKeySelect = false;
-                this.setScreen(4);
+                this.setScreen(Prefs.SCREEN_PAUSE_MENU);
                 return;
             }
             if (this.gbKeyRestart)
@@ -731,11 +744,11 @@ namespace CyroRo
                 // opening the picker.
                 if (this.gMain.gHighestLevel == 0)
                 {
-                    this.gMain.setState(3);
-                    this.setScreen(9);
+                    this.gMain.setState(Main.STATE_SPAWN_LEVEL);
+                    this.setScreen(Prefs.SCREEN_GAME);
                     return;
                 }
-                this.setScreen(10);
+                this.setScreen(Prefs.SCREEN_SELECT_LEVEL);
             }
         }
 
@@ -744,7 +757,7 @@ namespace CyroRo
             if (this.gbKeySelect)
             {
                 this.gbKeySelect = false;
-                this.setScreen(3);
+                this.setScreen(Prefs.SCREEN_MAIN_MENU);
             }
         }
 
@@ -752,55 +765,55 @@ namespace CyroRo
         {
             switch (this.giScreen)
             {
-                case 0:
+                case Prefs.SCREEN_LOAD:
                     this.processLoadingScreen();
                     break;
                     
-                case 12:
+                case Prefs.SCREEN_INTRO:
                     this.processIntroScreen();
                     break;
                     
-                case 2:
+                case Prefs.SCREEN_TITLE:
                     this.processTitleScreen();
                     break;
                     
-                case 6:
+                case Prefs.SCREEN_OPTIONS_MENU:
                     this.processOptionsMenu();
                     break;
                     
-                case 3:
+                case Prefs.SCREEN_MAIN_MENU:
                     this.processMainMenu();
                     break;
                     
-                case 4:
+                case Prefs.SCREEN_PAUSE_MENU:
                     this.processPauseMenu();
                     break;
                     
-                case 5:
+                case Prefs.SCREEN_QUIT_GAME:
                     this.processQuitGameMenu();
                     break;
                     
-                case 10:
+                case Prefs.SCREEN_SELECT_LEVEL:
                     this.processLevelSelectScreen();
                     break;
                     
-                case 7:
+                case Prefs.SCREEN_CREDITS:
                     this.processCreditsScreen();
                     break;
                     
-                case 9:
+                case Prefs.SCREEN_GAME:
                     this.processGame();
                     break;
                     
-                case 11:
+                case Prefs.SCREEN_GAME_COMPLETE:
                     this.processGameComplete();
                     break;
                     
-                case 1:
+                case Prefs.SCREEN_BUYME:
                     this.processBuyMe();
                     break;
                     
-                case 8:
+                case Prefs.SCREEN_HIGHSCORE:
                     break;
                     
                 default:
@@ -822,7 +835,7 @@ namespace CyroRo
                 return;
             }
             this.gPlatform.setColor(0);
-            this.gPlatform.fillRect(0, 0, 528, 480);
+            this.gPlatform.fillRect(0, 0, Prefs.SCREEN_WIDTH, Prefs.SCREEN_HEIGHT);
         }
 
         private void paintLoadingScreen()
@@ -835,11 +848,11 @@ namespace CyroRo
             {
                 this.paintMenuBackground();
             }
-            this.gPlatform.setColor(52224);
-            this.gPlatform.drawRect(150, 405, 228, 25);
+            this.gPlatform.setColor(Prefs.LOADING_BAR_COLOUR);
+            this.gPlatform.drawRect(Prefs.LOADING_BAR_X, Prefs.LOADING_BAR_Y, 228, Prefs.LOADING_BAR_HEIGHT);
             // The bar width scales with the stage: stage 6 of 13 gives 228 * 6 / 13 = 105 px. The
             // multiply comes before the divide so the integer maths does not truncate to 0.
-            this.gPlatform.fillRect(150, 405, 228 * this.giLoadStage / 13, 25);
+            this.gPlatform.fillRect(Prefs.LOADING_BAR_X, Prefs.LOADING_BAR_Y, 228 * this.giLoadStage / TOTAL_LOAD_STAGES, Prefs.LOADING_BAR_HEIGHT);
         }
 
         private void paintIntroScreen()
@@ -893,8 +906,8 @@ namespace CyroRo
             this.paintMenuBackground();
             if (this.gbBitmapFont)
             {
-                int y = 250;
-                this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, Text.gaszStrings[this.giStrings + Text.STR_OPTIONS], 264, 10, 17, false);
+                int y = Prefs.MENU_START_Y;
+                this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, Text.gaszStrings[this.giStrings + Text.STR_OPTIONS], Prefs.SCREEN_WIDTH_HALF, Prefs.MENU_TITLE_Y, Platform.TOP | Platform.HCENTER, false);
                 // One row is drawn per value plus the final Exit row, which has no value appended.
                 for (int i = 0; i < index + 1; i++)
                 {
@@ -903,16 +916,16 @@ namespace CyroRo
                     {
                         str = str + " " + sValues[i];
                     }
-                    this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, str, 264, y, 17, i == this.giMenuItemSelected, i == this.giMenuItemSelected);
+                    this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, str, Prefs.SCREEN_WIDTH_HALF, y, Platform.TOP | Platform.HCENTER, i == this.giMenuItemSelected, i == this.giMenuItemSelected);
                     y += 40;
                 }
             }
             else
             {
-                int y = 250;
+                int y = Prefs.MENU_START_Y;
                 int len = this.gPlatform.getFontHeight(this.gFontMenu);
                 this.gPlatform.setFont(this.gFontMenu);
-                this.gPlatform.drawString(Text.gaszStrings[this.giStrings + Text.STR_OPTIONS], 264, 10, 17, 16777215, false);
+                this.gPlatform.drawString(Text.gaszStrings[this.giStrings + Text.STR_OPTIONS], Prefs.SCREEN_WIDTH_HALF, Prefs.MENU_TITLE_Y, Platform.TOP | Platform.HCENTER, Prefs.MENU_FONT_COLOUR, false);
                 for (int i = 0; i < index + 1; i++)
                 {
                     string str = gaStringsOptionsMenu[i];
@@ -920,8 +933,8 @@ namespace CyroRo
                     {
                         str = str + " " + sValues[i];
                     }
-                    this.gPlatform.drawString(str, 264, y, 17, (i == this.giMenuItemSelected) ? 15728880 : 16777215, false);
-                    y += len + 8;
+                    this.gPlatform.drawString(str, Prefs.SCREEN_WIDTH_HALF, y, Platform.TOP | Platform.HCENTER, (i == this.giMenuItemSelected) ? Prefs.MENU_FONT_COLOUR_HILITE : Prefs.MENU_FONT_COLOUR, false);
+                    y += len + Prefs.MENU_GAP_Y;
                 }
             }
         }
@@ -929,7 +942,7 @@ namespace CyroRo
         private void paintLevelSelectScreen()
         {
             this.gPlatform.drawImage(this.gImgLevelSelect, 0, 0);
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Prefs.LEVEL_SCREEN_NUM_TVS; i++)
             {
                 if (this.gLevelTmp + i == this.giTVStaticAnim)
                 {
@@ -956,8 +969,8 @@ namespace CyroRo
                 }
             }
             this.gPlatform.setSpritePosition(this.gSpritePointer,
-                this.LEVEL_TV_X[this.giMenuItemSelected] + -50,
-                this.LEVEL_TV_Y[this.giMenuItemSelected] + 90);
+                this.LEVEL_TV_X[this.giMenuItemSelected] + Prefs.LEVEL_SCREEN_POINTER_OFFSET_X,
+                this.LEVEL_TV_Y[this.giMenuItemSelected] + Prefs.LEVEL_SCREEN_POINTER_OFFSET_Y);
             this.gPlatform.paintSprite(this.gSpritePointer);
         }
 
@@ -967,30 +980,30 @@ namespace CyroRo
             int i;
             if (this.gbBitmapFont)
             {
-                int y = 250;
+                int y = Prefs.MENU_START_Y;
                 if (title != null)
                 {
-                    this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, title, 264, 10, 17, false);
+                    this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, title, Prefs.SCREEN_WIDTH_HALF, Prefs.MENU_TITLE_Y, Platform.TOP | Platform.HCENTER, false);
                 }
                 for (i = 0; i < aMenu.Length; i++)
                 {
-                    this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, aMenu[i], 264, y, 17, i == this.giMenuItemSelected, i == this.giMenuItemSelected);
+                    this.gPlatform.drawBitmapFontString(this.gBMPFontMenu, aMenu[i], Prefs.SCREEN_WIDTH_HALF, y, Platform.TOP | Platform.HCENTER, i == this.giMenuItemSelected, i == this.giMenuItemSelected);
                     y += 40;
                 }
             }
             else
             {
-                int y = 250;
+                int y = Prefs.MENU_START_Y;
                 int fontHeight = this.gPlatform.getFontHeight(this.gFontMenu);
                 this.gPlatform.setFont(this.gFontMenu);
                 if (title != null)
                 {
-                    this.gPlatform.drawString(title, 264, 10, 17, 16777215, false);
+                    this.gPlatform.drawString(title, Prefs.SCREEN_WIDTH_HALF, Prefs.MENU_TITLE_Y, Platform.TOP | Platform.HCENTER, Prefs.MENU_FONT_COLOUR, false);
                 }
                 for (i = 0; i < aMenu.Length; i++)
                 {
-                    this.gPlatform.drawString(aMenu[i], 264, y, 17, (i == this.giMenuItemSelected) ? 15728880 : 16777215, false);
-                    y += fontHeight + 8;
+                    this.gPlatform.drawString(aMenu[i], Prefs.SCREEN_WIDTH_HALF, y, Platform.TOP | Platform.HCENTER, (i == this.giMenuItemSelected) ? Prefs.MENU_FONT_COLOUR_HILITE : Prefs.MENU_FONT_COLOUR, false);
+                    y += fontHeight + Prefs.MENU_GAP_Y;
                 }
             }
         }
@@ -999,24 +1012,24 @@ namespace CyroRo
         {
             // Only pages 13 and 14 are drawn, mapping to gImgHelp[0] and gImgHelp[1]; screen 15
             // paints nothing.
-            if (this.giScreen >= 13 && this.giScreen < 15)
+            if (this.giScreen >= Prefs.SCREEN_HELP_FIRST && this.giScreen < 15)
             {
                 if (this.gbBitmapHelp)
                 {
-                    this.gPlatform.drawImage(this.gImgHelp[this.giScreen - 13], 0, 0);
+                    this.gPlatform.drawImage(this.gImgHelp[this.giScreen - Prefs.SCREEN_HELP_FIRST], 0, 0);
                     return;
                 }
                 else
                 {
                     this.gPlatform.setFont(this.gFontHelp);
                     this.paintMenuBackground();
-                    int fontHeight = this.gPlatform.getFontHeight(this.gFontHelp) + 4;
+                    int fontHeight = this.gPlatform.getFontHeight(this.gFontHelp) + Prefs.HELP_GAP_Y;
                     // This centres the help block vertically; the shift is applied after the
                     // subtraction. For example, 10 lines at 24 px gives (480 - 240) >> 1 = 120.
-                    int y = 480 - fontHeight * this.gaStringsHelp.Length >> 1;
+                    int y = Prefs.SCREEN_HEIGHT - fontHeight * this.gaStringsHelp.Length >> 1;
                     for (int i = 0; i < this.gaStringsHelp.Length; i++)
                     {
-                        this.gPlatform.drawString(this.gaStringsHelp[i], 264, y + fontHeight * i, 17, 16777215, true);
+                        this.gPlatform.drawString(this.gaStringsHelp[i], Prefs.SCREEN_WIDTH_HALF, y + fontHeight * i, Platform.TOP | Platform.HCENTER, Prefs.HELP_FONT_COLOUR, true);
                     }
                 }
             }
@@ -1032,21 +1045,20 @@ namespace CyroRo
             string[] aMenu = this.gaStringsCredits;
             this.gPlatform.setFont(this.gFontHelp);
             this.paintMenuBackground();
-            int fontHeight = this.gPlatform.getFontHeight(this.gFontHelp) + 4;
+            int fontHeight = this.gPlatform.getFontHeight(this.gFontHelp) + Prefs.HELP_GAP_Y;
             // This centres the credits block the same way as help: (480 - lineHeight * lines) / 2.
-            int y = 480 - fontHeight * aMenu.Length >> 1;
+            int y = Prefs.SCREEN_HEIGHT - fontHeight * aMenu.Length >> 1;
             for (int i = 0; i < aMenu.Length; i++)
             {
-                this.gPlatform.drawString(aMenu[i], 264, y + fontHeight * i, 17, 16777215, true);
+                this.gPlatform.drawString(aMenu[i], Prefs.SCREEN_WIDTH_HALF, y + fontHeight * i, Platform.TOP | Platform.HCENTER, Prefs.HELP_FONT_COLOUR, true);
             }
         }
 
         public void paint()
         {
-            int i = this.giScreen;
-            switch (i)
+            switch (this.giScreen)
             {
-                case 0:
+                case Prefs.SCREEN_LOAD:
                     if (this.giLoadStage > 1)
                     {
                         this.paintLoadingScreen();
@@ -1057,51 +1069,51 @@ namespace CyroRo
                     }
                     break;
                     
-                case 12:
+                case Prefs.SCREEN_INTRO:
                     this.paintIntroScreen();
                     break;
                     
-                case 2:
+                case Prefs.SCREEN_TITLE:
                     this.paintTitleScreen();
                     break;
                     
-                case 6:
+                case Prefs.SCREEN_OPTIONS_MENU:
                     this.paintOptionsMenu();
                     break;
                     
-                case 3:
+                case Prefs.SCREEN_MAIN_MENU:
                     this.paintMenu(null, gaStringsMainMenu);
                     break;
                     
-                case 4:
+                case Prefs.SCREEN_PAUSE_MENU:
                     this.paintMenu(Text.gaszStrings[this.giStrings + Text.STR_PAUSED], gaStringsPauseMenu);
                     break;
                     
-                case 5:
+                case Prefs.SCREEN_QUIT_GAME:
                     this.paintMenu(Text.gaszStrings[this.giStrings + Text.STR_QUIT_CURR_GAME], gaStringsYesNoMenu);
                     break;
                     
-                case 10:
+                case Prefs.SCREEN_SELECT_LEVEL:
                     this.paintLevelSelectScreen();
                     break;
                     
-                case 7:
+                case Prefs.SCREEN_CREDITS:
                     this.paintCreditsScreen();
                     break;
                     
-                case 9:
+                case Prefs.SCREEN_GAME:
                     this.paintMainGame();
                     break;
                     
-                case 11:
+                case Prefs.SCREEN_GAME_COMPLETE:
                     this.gPlatform.drawImage(this.gMain.gImgGameComplete, 0, 0);
                     break;
                     
-                case 1:
+                case Prefs.SCREEN_BUYME:
                     this.gPlatform.drawImage(this.gMain.gImgBuyMe, 0, 0);
                     break;
                     
-                case 8:
+                case Prefs.SCREEN_HIGHSCORE:
                     break;
                     
                 default:
@@ -1112,43 +1124,42 @@ namespace CyroRo
 
         public void keyChanged(int keyCode, bool bOnOff)
         {
-            int iKeyCode = keyCode;
-            switch (iKeyCode)
+            switch (keyCode)
             {
                 // Opposite directions cancel each other, so at most one of each pair is held.
-                case 3:
+                case Platform.KEY_LEFT:
                     this.gbKeyLeft = bOnOff;
                     this.gbKeyRight = false;
                     break;
                     
-                case 4:
+                case Platform.KEY_RIGHT:
                     this.gbKeyRight = bOnOff;
                     this.gbKeyLeft = false;
                     break;
                     
-                case 1:
+                case Platform.KEY_UP:
                     this.gbKeyUp = bOnOff;
                     this.gbKeyDown = false;
                     break;
                     
-                case 2:
+                case Platform.KEY_DOWN:
                     this.gbKeyDown = bOnOff;
                     this.gbKeyUp = false;
                     break;
                     
-                case 7:
+                case Platform.KEY_PGUP:
                     this.gbKeyPgUp = bOnOff;
                     this.gbKeyPgDn = false;
                     break;
                     
-                case 8:
+                case Platform.KEY_PGDN:
                     this.gbKeyPgDn = bOnOff;
                     this.gbKeyPgUp = false;
                     break;
                     
                 // Select and pause clear all directions so a pending move is not applied with
                 // them.
-                case 5:
+                case Platform.KEY_SELECT:
                     this.gbKeySelect = bOnOff;
                     this.gbKeyLeft = false;
                     this.gbKeyRight = false;
@@ -1156,7 +1167,7 @@ namespace CyroRo
                     this.gbKeyDown = false;
                     break;
                     
-                case 6:
+                case Platform.KEY_PAUSE:
                     this.gbKeyPause = bOnOff;
                     this.gbKeyLeft = false;
                     this.gbKeyRight = false;
@@ -1164,7 +1175,7 @@ namespace CyroRo
                     this.gbKeyDown = false;
                     break;
                     
-                case 9:
+                case Platform.KEY_RESTART:
                     this.gbKeyRestart = bOnOff;
                     break;
             }
@@ -1227,10 +1238,9 @@ namespace CyroRo
         private void processLoadingScreen()
         {
             this.gPlatform.debugMsg("giLoadStage: " + this.giLoadStage);
-            int i = this.giLoadStage;
             // Stages 0 to 9 are driven by Main.load(), which returns the next stage number, or -1
             // to abort and stop the platform.
-            if (i < 10)
+            if (this.giLoadStage < STAGE_LOAD_MUSIC)
             {
                 this.giLoadStage = this.gMain.load();
                 if (this.giLoadStage == -1)
@@ -1241,9 +1251,9 @@ namespace CyroRo
             else
             {
                 int t;
-                switch (i)
+                switch (this.giLoadStage)
                 {
-                    case 10:
+                    case STAGE_LOAD_MUSIC:
                         this.gPlatform.openResource("music.lump", true);
                         this.gMusicTitle = this.gPlatform.getResourceSound(0);
                         this.gPlatform.debugMsg("processLoadingScreen: gMusicTitle=" + this.gMusicTitle);
@@ -1256,7 +1266,7 @@ namespace CyroRo
                         this.giLoadStage = this.giLoadStage + 1;
                         break;
                         
-                    case 11:
+                    case STAGE_LOAD_SFX:
                         switch (this.giLoadSFX)
                         {
                             case 0:
@@ -1265,7 +1275,7 @@ namespace CyroRo
                             // The sound step runs across 37 calls: call 0 opens the lump, calls 1
                             // to 35 fill gaSFX[0..34], and call 36 closes it and ends the stage.
                             // This must match gaSFX.Length = 35.
-                            case 36:
+                            case Prefs.SFX_TOTAL_SFX + 1:
                                 this.gPlatform.closeResource();
                                 this.giLoadStage = this.giLoadStage + 1;
                                 break;
@@ -1277,7 +1287,7 @@ namespace CyroRo
                                     // so sounds are read in table order. Smaller ids reuse an
                                     // earlier slot (id - 1), which must already have been loaded
                                     // by this loop.
-                                    if (Main.gaSFX_ID[t] > 256)
+                                    if (Main.gaSFX_ID[t] > Prefs.SFX_LOAD)
                                     {
                                         this.gaSFX[t] = this.gPlatform.getResourceSound(1);
                                     }
@@ -1291,18 +1301,17 @@ namespace CyroRo
                         this.giLoadSFX = this.giLoadSFX + 1;
                         break;
                         
-                    case 12:
+                    case STAGE_LOAD_LANGUAGE:
                         this.loadOneStringset();
-                        this.gBMPFontMenu = this.gPlatform.createBitmapFont(this.FONT_CHARMAP, this.FONT_SPRITE_WIDTHS, 16, 32, 32, this.gImgFont);
-                        this.gPlatform.setBitmapFontSineProperties(this.gBMPFontMenu, 2, 6, 1);
+                        this.gBMPFontMenu = this.gPlatform.createBitmapFont(this.FONT_CHARMAP, this.FONT_SPRITE_WIDTHS, Prefs.FONT_SPRITE_WIDTH_SPACE, Prefs.FONT_SPRITE_WIDTH, Prefs.FONT_SPRITE_HEIGHT, this.gImgFont);
+                        this.gPlatform.setBitmapFontSineProperties(this.gBMPFontMenu, Prefs.SINE_WAVE_0, Prefs.SINE_WAVE_2, Prefs.SINE_WAVE_DELAY_FRAMES);
                         this.giLoadStage = this.giLoadStage + 1;
                         break;
                 }
             }
-            // 13 equals TOTAL_LOAD_STAGES. A forced paint shows the full progress bar before
-            // leaving, and giScreenAfterLoad is the intro screen (12) on first start or the
-            // options caller after a language reload.
-            if (this.giLoadStage == 13)
+            // A forced paint shows the full progress bar before leaving, and giScreenAfterLoad is
+            // the intro screen on first start or the options caller after a language reload.
+            if (this.giLoadStage == TOTAL_LOAD_STAGES)
             {
                 this.gPlatform.forcePaint();
                 this.setScreen(this.giScreenAfterLoad);
@@ -1366,35 +1375,33 @@ namespace CyroRo
             // Save layout is 5 bytes: SFX, music, vibrate, locale, highest level. It must stay in
             // step with SaveGameData.
             int idx = 0;
-            int nBytes = 0;
-            nBytes += 5;
+            int nBytes = 5;
             byte[] aData = this.gPlatform.loadGameData(nBytes);
             if (aData == null)
             {
                 return false;
             }
-            this.gbSFX = ((aData[idx++] == 1) ? 1 : 0) != 0;
-            this.gbMusic = ((aData[idx++] == 1) ? 1 : 0) != 0;
-            this.gbVibrate = ((aData[idx++] == 1) ? 1 : 0) != 0;
+            this.gbSFX = aData[idx++] == 1;
+            this.gbMusic = aData[idx++] == 1;
+            this.gbVibrate = aData[idx++] == 1;
             // The locale is taken from the save as is and used to index string blocks.
             this.giLocale = aData[idx++];
-            this.gMain.gHighestLevel = ((int)aData[idx] > 0) ? ((int)aData[idx]) : 0;
+            this.gMain.gHighestLevel = (aData[idx] > 0) ? aData[idx] : 0;
             return true;
         }
 
         private bool SaveGameData()
         {
             int idx = 0;
-            int nBytes = 0;
-            nBytes += 5;
+            int nBytes = 5;
             byte[] aData = new byte[nBytes];
             if (aData == null)
             {
                 return false;
             }
-            aData[idx++] = (byte)((this.gbSFX ? 1 : 0));
-            aData[idx++] = (byte)((this.gbMusic ? 1 : 0));
-            aData[idx++] = (byte)((this.gbVibrate ? 1 : 0));
+            aData[idx++] = (byte)(this.gbSFX ? 1 : 0);
+            aData[idx++] = (byte)(this.gbMusic ? 1 : 0);
+            aData[idx++] = (byte)(this.gbVibrate ? 1 : 0);
             aData[idx++] = (byte)this.giLocale;
             // The highest level is stored in one byte, so values above 255 wrap.
             aData[idx] = (byte)this.gMain.gHighestLevel;

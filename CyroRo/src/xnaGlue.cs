@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using System.Xml.Serialization;
 using System.IO.IsolatedStorage;
-using CyroRo;
+using PlatformLib;
 
 namespace CyroRo
 {
@@ -16,7 +16,7 @@ namespace CyroRo
 	/// </summary>
 	class xnaGlue : Microsoft.Xna.Framework.Game
 	{
-		private PlatformLib.Platform gPlatform;
+		private Platform gPlatform;
 		private Game gGame;
 
 		SpriteBatch spriteBatch;
@@ -35,8 +35,8 @@ namespace CyroRo
 		public xnaGlue()
 		{
 			graphics = new GraphicsDeviceManager(this);
-			graphics.PreferredBackBufferHeight = 480;
-			graphics.PreferredBackBufferWidth = 528;
+			graphics.PreferredBackBufferHeight = Prefs.SCREEN_HEIGHT;
+			graphics.PreferredBackBufferWidth = Prefs.SCREEN_WIDTH;
 			graphics.PreferMultiSampling = false;
 
 			// TimeSpan ticks are 100 ns, so 400000 ticks is 40 ms per update, 25 updates a second,
@@ -58,7 +58,7 @@ namespace CyroRo
 
 			// PlatformFrame is completely independant, knowing nothing about the game. MonoGame
 			// leaves Title null until it is set, where XNA held the assembly's title.
-			gPlatform = new PlatformLib.Platform(
+			gPlatform = new Platform(
 				Services, graphics.GraphicsDevice, spriteBatch, Window.Title ?? GetType().Assembly.GetName().Name);
 
 			gGame = new Game();
@@ -89,8 +89,6 @@ namespace CyroRo
 		/// <param name="gameTime">Provides a snapshot of timing values.</param>
 		protected override void Update(GameTime gameTime)
 		{
-			double gameTimeElapsedSeconds = gameTime.ElapsedGameTime.TotalSeconds;
-
 			// Allows the default game to exit on Xbox 360 and Windows
 			if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
 			{
@@ -113,66 +111,50 @@ namespace CyroRo
 
 			// Only transitions are reported. Each gbKey field holds the last state sent to the
 			// game, and all start false, so a key already held at launch is sent as a press on the
-			// first tick. Codes 1 to 9 name the keys and must stay in step with the game.
+			// first tick.
 			if (bKeyUp != gbKeyUp)
 			{
-				gGame.keyChanged(
-					1,
-					bKeyUp);
+				gGame.keyChanged(Platform.KEY_UP, bKeyUp);
 				gbKeyUp = bKeyUp;
 			}
 			if (bKeyDown != gbKeyDown)
 			{
-				gGame.keyChanged(
-					2,
-					bKeyDown);
+				gGame.keyChanged(Platform.KEY_DOWN, bKeyDown);
 				gbKeyDown = bKeyDown;
 			}
 			if (bKeyLeft != gbKeyLeft)
 			{
-				gGame.keyChanged(
-					3,
-					bKeyLeft);
+				gGame.keyChanged(Platform.KEY_LEFT, bKeyLeft);
 				gbKeyLeft = bKeyLeft;
 			}
 			if (bKeyRight != gbKeyRight)
 			{
-				gGame.keyChanged(
-					4,
-					bKeyRight);
+				gGame.keyChanged(Platform.KEY_RIGHT, bKeyRight);
 				gbKeyRight = bKeyRight;
 			}
 			if (bKeySelect != gbKeySelect)
 			{
-				gGame.keyChanged(
-					5,
-					bKeySelect);
+				gGame.keyChanged(Platform.KEY_SELECT, bKeySelect);
 				gbKeySelect = bKeySelect;
 			}
 			if (bKeyPause != gbKeyPause)
 			{
-				gGame.keyChanged(
-					6,
-					bKeyPause);
+				gGame.keyChanged(Platform.KEY_PAUSE, bKeyPause);
 				gbKeyPause = bKeyPause;
 			}
 			if (bKeyPgUp != gbKeyPgUp)
 			{
-				gGame.keyChanged(
-					7,
-					bKeyPgUp);
+				gGame.keyChanged(Platform.KEY_PGUP, bKeyPgUp);
 				gbKeyPgUp = bKeyPgUp;
 			}
 			if (bKeyPgDn != gbKeyPgDn)
 			{
-				gGame.keyChanged(
-					8,
-					bKeyPgDn);
+				gGame.keyChanged(Platform.KEY_PGDN, bKeyPgDn);
 				gbKeyPgDn = bKeyPgDn;
 			}
 			if (bKeyRestart != gbKeyRestart)
 			{
-				gGame.keyChanged(9, bKeyRestart);
+				gGame.keyChanged(Platform.KEY_RESTART, bKeyRestart);
 				gbKeyRestart = bKeyRestart;
 			}
 
