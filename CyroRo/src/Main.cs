@@ -60,28 +60,28 @@ namespace CyroRo
 		private byte gMapLastHoleTile;
 
 		// the enemies
-		private Enemy [] gaEnemy = new Enemy[ 6 ];
+		private Enemy [] gaEnemy = new Enemy[ Prefs.MAX_ENEMIES ];
 
 		// the bad guys
-		private SirCooler [] gaSirCooler = new SirCooler [ 5 ];
+		private SirCooler [] gaSirCooler = new SirCooler [ Prefs.MAX_SIRCOOLERS ];
 
-		private int gChestHoleAnimDelay = 3;
+		private int gChestHoleAnimDelay = Prefs.MAP_CHEST_HOLE_TILE_DELAY;
 		// the treasure!
-		private Chest [] gaChest = new Chest [ 10 ];
+		private Chest [] gaChest = new Chest [ Prefs.MAX_CHESTS ];
 
 		// an array of baby evdenias - one for each chest (to make life easier)
-		private EvdeniaBaby [] gaEvdeniaBaby = new EvdeniaBaby [ 10 ];
+		private EvdeniaBaby [] gaEvdeniaBaby = new EvdeniaBaby [ Prefs.MAX_CHESTS ];
 
 		private int gnEnemy;
 		private int gnChest;
 		private int gnSirCooler;
 
 		// the map data
-		private byte [] gaMapData = new byte[ 550 ];
-		private byte [] gaLevelData = new byte[ 550 ];
+		private byte [] gaMapData = new byte[ CONST.LEVEL_LENGTH * Prefs.NUM_LEVELS ];
+		private byte [] gaLevelData = new byte[ CONST.LEVEL_LENGTH * Prefs.NUM_LEVELS ];
 
 		// the display for the level
-		byte [] gaLevelDigits = new byte[ 2 ];
+		byte [] gaLevelDigits = new byte[ Prefs.NUM_LEVEL_DIGITS ];
 		private int gnLevelDigits;
 
 		private bool gbDemoMode;
@@ -91,16 +91,16 @@ namespace CyroRo
 		/// centre the level number, so it must match the frames of gDigitSprite.
 		/// </summary>
 		private static int [] DIGIT_WIDTHS = {
-			20,
-			14,
-			20,
-			20,
-			22,
-			21,
-			20,
-			20,
-			20,
-			20,
+			Prefs.DIGIT_WIDTH_0,
+			Prefs.DIGIT_WIDTH_1,
+			Prefs.DIGIT_WIDTH_2,
+			Prefs.DIGIT_WIDTH_3,
+			Prefs.DIGIT_WIDTH_4,
+			Prefs.DIGIT_WIDTH_5,
+			Prefs.DIGIT_WIDTH_6,
+			Prefs.DIGIT_WIDTH_7,
+			Prefs.DIGIT_WIDTH_8,
+			Prefs.DIGIT_WIDTH_9,
 		};
 		/**
 		 * Sprites and image holders
@@ -157,9 +157,9 @@ namespace CyroRo
 		private object gImgBoxDroidWalkUp;
 		private object gImgBoxDroidWalkDown;
 
-		private object [] gaImgBabyEvdenias = new object[ 6 ];
+		private object [] gaImgBabyEvdenias = new object[ Prefs.NUM_BABY_TYPES ];
 
-		private object [] gaSpriteList = new object[ 30 ];
+		private object [] gaSpriteList = new object[ Prefs.MAX_SPRITES ];
 		private int gnSprites;
 		private int giSpriteChecker;
 
@@ -170,7 +170,7 @@ namespace CyroRo
 		private bool gbLevelChanged;
 		private bool gbPaintEvdeniaBabies;
 
-		private int gDigitX = 32;
+		private int gDigitX = Prefs.LEVEL_DIGITS_X;
 
 		private String gszLevelWibble;
 
@@ -180,41 +180,41 @@ namespace CyroRo
 
 		public static int [] gaSFX_ID =
 		{
-			257,
-			258,
-			259,
-			260,
-			261,
-			262,
-			263,
-			264,
-			265,
-			266,
-			267,
-			268,
-			269,
-			270,
-			271,
-			272,
-			273,
-			274,
-			275,
-			276,
-			277,
-			278,
-			279,
-			280,
-			283,
-			281,
-			282,
-			284,
-			285,
-			286,
-			287,
-			288,
-			289,
-			290,
-			291,
+			Prefs.SFX_AAAHDAT,
+			Prefs.SFX_BEEE,
+			Prefs.SFX_EVDENIA,
+			Prefs.SFX_BLOBIIIT,
+			Prefs.SFX_BONUS,
+			Prefs.SFX_BOO,
+			Prefs.SFX_DOORTHROB,
+			Prefs.SFX_EEEHOO,
+			Prefs.SFX_GROAN1,
+			Prefs.SFX_GROAN4,
+			Prefs.SFX_GRUNT2,
+			Prefs.SFX_GRUNT3,
+			Prefs.SFX_HEEHEE,
+			Prefs.SFX_HEEHEEEEE,
+			Prefs.SFX_HEHEHA,
+			Prefs.SFX_LASERZAP1,
+			Prefs.SFX_LASERZAP2,
+			Prefs.SFX_NOOO,
+			Prefs.SFX_NOOOOOO,
+			Prefs.SFX_OHNO,
+			Prefs.SFX_ROBO2,
+			Prefs.SFX_ROBO4,
+			Prefs.SFX_ROBO6,
+			Prefs.SFX_ROBO7,
+			Prefs.SFX_ROBO9,
+			Prefs.SFX_ROBO74,
+			Prefs.SFX_ROBO75,
+			Prefs.SFX_SWEEP,
+			Prefs.SFX_TEEEGA,
+			Prefs.SFX_TRANSITION,
+			Prefs.SFX_TV_STATIC,
+			Prefs.SFX_WHEYHEY,
+			Prefs.SFX_WIBBLE,
+			Prefs.SFX_YEEHOOO,
+			Prefs.SFX_ZCRATE,
 		};
 
 		public Main( PlatformLib.Platform p, Game g )
@@ -258,9 +258,9 @@ namespace CyroRo
 					gGame.gImgFont = gPlatform.getResourceImage();
 
 					gImgDigits = gPlatform.getResourceImage();
-					gDigitSprite = gPlatform.createSprite( gImgDigits, 22, 32 );
+					gDigitSprite = gPlatform.createSprite( gImgDigits, Prefs.DIGIT_SPRITE_WIDTH, Prefs.DIGIT_SPRITE_HEIGHT );
 
-					for( int i = 0; i < 2; i++ )
+					for( int i = 0; i < Prefs.NUM_HELP_PAGES; i++ )
 					{
 						gGame.gImgHelp[ i ] = gPlatform.getResourceImage();
 					}
@@ -352,13 +352,13 @@ namespace CyroRo
 					gImgTiles = gPlatform.getResourceImage();
 					gImgBabySparkle = gPlatform.getResourceImage();
 					gGame.gImgLevelThumbs = gPlatform.getResourceImage();
-					gGame.gSpriteLevelThumb = gPlatform.createSprite( gGame.gImgLevelThumbs, 121, 110 );
+					gGame.gSpriteLevelThumb = gPlatform.createSprite( gGame.gImgLevelThumbs, Prefs.LEVEL_SCREEN_TV_SPRITE_WIDTH, Prefs.LEVEL_SCREEN_TV_SPRITE_HEIGHT );
 					gGame.gImgPointer = gPlatform.getResourceImage();
 					// The pointer image holds two frames stacked vertically, so each frame is half
 					// the image height.
 					gGame.gSpritePointer = gPlatform.createSprite( gGame.gImgPointer, gPlatform.getImageWidth( gGame.gImgPointer ), gPlatform.getImageHeight( gGame.gImgPointer ) / 2 );
 					gGame.gImgStatic = gPlatform.getResourceImage();
-					gGame.gSpriteStatic = gPlatform.createSprite( gGame.gImgStatic, 121, 110 );
+					gGame.gSpriteStatic = gPlatform.createSprite( gGame.gImgStatic, Prefs.LEVEL_SCREEN_TV_SPRITE_WIDTH, Prefs.LEVEL_SCREEN_TV_SPRITE_HEIGHT );
 
 					gImgDigitsBk = gPlatform.getResourceImage();
 					gImgTransBk = gImgBuyMe;
@@ -378,17 +378,17 @@ namespace CyroRo
 						return -1;
 					}
 
-					byte [] image2 = gPlatform.getResourceBytes();
+					byte [] aLevelFile = gPlatform.getResourceBytes();
 
 					int count = 0;
 
 					// The level file interleaves map and object bytes: byte 2n goes to the map and
 					// byte 2n+1 goes to the objects. Only five levels are read, which matches the
 					// wrap at five in levelComplete.
-					for( int i = 0, max = CONST.LEVEL_LENGTH * 5; i < max; i++ )
+					for( int i = 0, max = CONST.LEVEL_LENGTH * Prefs.NUM_LEVELS; i < max; i++ )
 					{
-						gaMapData[ i ] = image2[ count++ ];
-						gaLevelData[ i ] = image2[ count++ ];
+						gaMapData[ i ] = aLevelFile[ count++ ];
+						gaLevelData[ i ] = aLevelFile[ count++ ];
 					}
 
 					gPlatform.closeResource();
@@ -408,18 +408,16 @@ namespace CyroRo
 		{
 			// Tile ranges used by checkTile and checkTeleportTile. Tiles 16 to 27 are holes, and
 			// from 28 upward are blocks.
-			gMapFirstBlockTile = 28;
-			gMapFirstHoleTile = 16;
-			gMapLastHoleTile = 27;
+			gMapFirstBlockTile = Prefs.MAP_FIRST_BLOCKING_TILE;
+			gMapFirstHoleTile = Prefs.MAP_FIRST_HOLE_TILE;
+			gMapLastHoleTile = Prefs.MAP_LAST_HOLE_TILE;
 
 			gChestHoleAnimOffset = 0;
-			gChestHoleAnimDelay = 3;
+			gChestHoleAnimDelay = Prefs.MAP_CHEST_HOLE_TILE_DELAY;
 		
 			byte tile;
 			
-			int I = CONST.LEVEL_LENGTH;
-
-			for( int i = 0; i < I; i++ )
+			for( int i = 0; i < CONST.LEVEL_LENGTH; i++ )
 			{
 				// giCurrentLevel is the byte offset of this level, so level 2 starts at
 				// LEVEL_LENGTH * 2.
@@ -429,14 +427,14 @@ namespace CyroRo
 				{
 					case CONST.EVDENIA:
 					{
-						gEvdenia = new Evdenia( gPlatform, gGame, this, gbDemoMode, i % 11, i / 11 );
+						gEvdenia = new Evdenia( gPlatform, gGame, this, gbDemoMode, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS );
 						gaSpriteList[ gnSprites++ ] = gEvdenia.getSprite();
 					}
 					break;
 
 					case CONST.CHEST:
 					{
-						gaChest[ gnChest ] = new Chest( gPlatform, gImgChest, gImgChestOpen, i % 11, i / 11 );
+						gaChest[ gnChest ] = new Chest( gPlatform, gImgChest, gImgChestOpen, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS );
 						gaSpriteList[ gnSprites++ ] = gaChest[ gnChest ].getSprite();
 
 						// select a baby evdenia
@@ -448,7 +446,7 @@ namespace CyroRo
 
 					case CONST.VERNIMB1:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, 1, i % 11, i / 11, gImgVernimb3WalkDown, gImgVernimb3WalkLeft, gImgVernimb3WalkRight, gImgVernimb3WalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, Enemy.ENEMY_HOMING, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgVernimb3WalkDown, gImgVernimb3WalkLeft, gImgVernimb3WalkRight, gImgVernimb3WalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -458,7 +456,7 @@ namespace CyroRo
 
 					case CONST.VERNIMB2:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, 2, i % 11, i / 11, gImgVernimbWalkDown, gImgVernimbWalkLeft, gImgVernimbWalkRight, gImgVernimbWalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, Enemy.ENEMY_VERTICAL, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgVernimbWalkDown, gImgVernimbWalkLeft, gImgVernimbWalkRight, gImgVernimbWalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -468,7 +466,7 @@ namespace CyroRo
 
 					case CONST.VERNIMB3:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, 3, i % 11, i / 11, gImgVernimbWalkDown, gImgVernimbWalkLeft, gImgVernimbWalkRight, gImgVernimbWalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, Enemy.ENEMY_HORIZONTAL, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgVernimbWalkDown, gImgVernimbWalkLeft, gImgVernimbWalkRight, gImgVernimbWalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -480,7 +478,7 @@ namespace CyroRo
 					{
 						// SirCooler is not added to gaSpriteList. It is painted separately in
 						// paintInGame.
-						gaSirCooler[ gnSirCooler ] = new SirCooler( gPlatform, gGame, this, i % 11, i / 11 );
+						gaSirCooler[ gnSirCooler ] = new SirCooler( gPlatform, gGame, this, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS );
 						gGame.gMusicGamePlaying = gGame.gMusicGame1;
 						gnSirCooler++;
 					}
@@ -488,7 +486,7 @@ namespace CyroRo
 
 					case CONST.VERNIMB1_HAT:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, 4, i % 11, i / 11, gImgVernimb2WalkDown, gImgVernimb2WalkLeft, gImgVernimb2WalkRight, gImgVernimb2WalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, Enemy.ENEMY_CLOCKWISE, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgVernimb2WalkDown, gImgVernimb2WalkLeft, gImgVernimb2WalkRight, gImgVernimb2WalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -498,7 +496,7 @@ namespace CyroRo
 
 					case CONST.VERNIMB2_HAT:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, 5, i % 11, i / 11, gImgVernimb2WalkDown, gImgVernimb2WalkLeft, gImgVernimb2WalkRight, gImgVernimb2WalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_VERNIMB, Enemy.ENEMY_ANTICW, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgVernimb2WalkDown, gImgVernimb2WalkLeft, gImgVernimb2WalkRight, gImgVernimb2WalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -508,7 +506,7 @@ namespace CyroRo
 
 					case CONST.DROID:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, 1, i % 11, i / 11, gImgDroid1, gImgDroid1, gImgDroid1, gImgDroid1 );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, Enemy.ENEMY_HOMING, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgDroid1, gImgDroid1, gImgDroid1, gImgDroid1 );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -518,7 +516,7 @@ namespace CyroRo
 
 					case CONST.DROID2:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, 4, i % 11, i / 11, gImgDroid2, gImgDroid2, gImgDroid2, gImgDroid2 );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, Enemy.ENEMY_CLOCKWISE, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgDroid2, gImgDroid2, gImgDroid2, gImgDroid2 );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -528,7 +526,7 @@ namespace CyroRo
 
 					case CONST.DROID3:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, 5, i % 11, i / 11, gImgDroid2, gImgDroid2, gImgDroid2, gImgDroid2 );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, Enemy.ENEMY_ANTICW, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgDroid2, gImgDroid2, gImgDroid2, gImgDroid2 );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -538,7 +536,7 @@ namespace CyroRo
 
 					case CONST.DROID_BOX:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, 3, i % 11, i / 11, gImgBoxDroidWalkDown, gImgBoxDroidWalkLeft, gImgBoxDroidWalkRight, gImgBoxDroidWalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, Enemy.ENEMY_HORIZONTAL, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgBoxDroidWalkDown, gImgBoxDroidWalkLeft, gImgBoxDroidWalkRight, gImgBoxDroidWalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -548,7 +546,7 @@ namespace CyroRo
 
 					case CONST.BOX_DROID:
 					{
-						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, 2, i % 11, i / 11, gImgBoxDroidWalkDown, gImgBoxDroidWalkLeft, gImgBoxDroidWalkRight, gImgBoxDroidWalkUp );
+						gaEnemy[ gnEnemy ] = new Enemy( gPlatform, gGame, this, CONST.ENEMY_DROID, Enemy.ENEMY_VERTICAL, i % CONST.WIDTH_CELLS, i / CONST.WIDTH_CELLS, gImgBoxDroidWalkDown, gImgBoxDroidWalkLeft, gImgBoxDroidWalkRight, gImgBoxDroidWalkUp );
 						gaSpriteList[ gnSprites++ ] = gaEnemy[ gnEnemy ].getSprite();
 						gnEnemy++;
 
@@ -636,9 +634,9 @@ namespace CyroRo
 
 			int state = gEvdenia.getState();
 
-			// Teleporting in (state 10) and out freeze the actors. While the babies are collected
+			// Teleporting in and out freeze the actors. While the babies are collected
 			// only enemies and SirCoolers stop, while chests and babies keep updating.
-			if( state != 10 && state != Evdenia.STATE_TELEPORT_OUT )
+			if( state != Evdenia.STATE_TELEPORT_IN && state != Evdenia.STATE_TELEPORT_OUT )
 			{
 				int i;
 				int chestCount = 0;
@@ -702,8 +700,6 @@ namespace CyroRo
 		/// </summary>
 		private void paintTrans()
 		{
-			object Img = gImgTransBk;
-
 			int count = 0;
 
 			int sourceY = 0;
@@ -711,15 +707,15 @@ namespace CyroRo
 
 			if( gLevelStartState == LS_PAUSE )
 			{
-				gPlatform.drawImage( Img, 0, 0 );
+				gPlatform.drawImage( gImgTransBk, 0, 0 );
 				return;
 			}
 
-			for( int k = 0; k < 10; k++ )
+			for( int k = 0; k < CONST.HEIGHT_CELLS; k++ )
 			{
 				sourceY = k * CONST.TILE_HEIGHT;
 
-				for(int l = 0; l < 11; l++ )
+				for(int l = 0; l < CONST.WIDTH_CELLS; l++ )
 				{
 					sourceX = l * CONST.TILE_WIDTH;
 
@@ -728,7 +724,7 @@ namespace CyroRo
 						//	slide
 						case LS_SLIDE:
 						{
-							gPlatform.drawRegion( Img, sourceX, sourceY, CONST.TILE_WIDTH, CONST.TILE_HEIGHT, 0, gSlideX + ( l * CONST.TILE_WIDTH ), gSlideY + ( k * CONST.TILE_HEIGHT) );
+							gPlatform.drawRegion( gImgTransBk, sourceX, sourceY, CONST.TILE_WIDTH, CONST.TILE_HEIGHT, 0, gSlideX + ( l * CONST.TILE_WIDTH ), gSlideY + ( k * CONST.TILE_HEIGHT) );
 						}
 						break;
 
@@ -744,21 +740,21 @@ namespace CyroRo
 								return;
 							}
 
-							gPlatform.drawRegion( Img, sourceX, sourceY, CONST.TILE_WIDTH, CONST.TILE_HEIGHT, 0, ( l * CONST.TILE_WIDTH ), ( k * CONST.TILE_HEIGHT ) );
+							gPlatform.drawRegion( gImgTransBk, sourceX, sourceY, CONST.TILE_WIDTH, CONST.TILE_HEIGHT, 0, ( l * CONST.TILE_WIDTH ), ( k * CONST.TILE_HEIGHT ) );
 						}
 						break;
 
 						//	bars
 						case LS_BARS:
 						{
-							gPlatform.drawRegion( Img, sourceX, sourceY, CONST.TILE_WIDTH, giPaintTile, 0, ( l * CONST.TILE_WIDTH ), ( k * CONST.TILE_HEIGHT ) );
+							gPlatform.drawRegion( gImgTransBk, sourceX, sourceY, CONST.TILE_WIDTH, giPaintTile, 0, ( l * CONST.TILE_WIDTH ), ( k * CONST.TILE_HEIGHT ) );
 						}
 						break;
 
 						//	squares
 						case LS_SQUARES:
 						{
-							gPlatform.drawRegion( Img, sourceX, sourceY, giPaintTile, giPaintTile, 0, ( l * CONST.TILE_WIDTH ), ( k * CONST.TILE_HEIGHT ) );
+							gPlatform.drawRegion( gImgTransBk, sourceX, sourceY, giPaintTile, giPaintTile, 0, ( l * CONST.TILE_WIDTH ), ( k * CONST.TILE_HEIGHT ) );
 						}
 						break;
 					}
@@ -860,14 +856,14 @@ namespace CyroRo
 			// babies are being revealed.
 			if( gChestHoleAnimDelay == 0 )
 			{
-				gChestHoleAnimDelay = 3;
+				gChestHoleAnimDelay = Prefs.MAP_CHEST_HOLE_TILE_DELAY;
 
 				if( !gbPaintEvdeniaBabies )
 				{
 					gChestHoleAnimOffset++;
 				}
 
-				if( gChestHoleAnimOffset == 4)
+				if( gChestHoleAnimOffset == Prefs.NUM_MAP_CHEST_HOLE_TILES)
 				{
 					gChestHoleAnimOffset = 0;				
 				}
@@ -902,7 +898,7 @@ namespace CyroRo
 					gnLevelDigits++;
 				} while( num > 0 );
 
-				gDigitX = ( 32 - ( res >> 1 ) );
+				gDigitX = ( Prefs.LEVEL_DIGITS_X - ( res >> 1 ) );
 			}
 
 			gPlatform.drawImage( gImgDigitsBk, 0, 0 );
@@ -911,7 +907,7 @@ namespace CyroRo
 			for( int i = gnLevelDigits - 1; i >= 0; i-- )
 			{
 				gPlatform.setSpriteFrame( gDigitSprite, gaLevelDigits[ i ] );
-				gPlatform.setSpritePosition( gDigitSprite, x, 9 );
+				gPlatform.setSpritePosition( gDigitSprite, x, Prefs.LEVEL_DIGITS_Y );
 				gPlatform.paintSprite( gDigitSprite );
 				x += DIGIT_WIDTHS[ gaLevelDigits[ i ] ];
 			}
@@ -924,11 +920,11 @@ namespace CyroRo
 			int ones = ( level + 1 ) % 10;
 
 			gPlatform.setSpriteFrame( gDigitSprite, tens );
-			gPlatform.setSpritePosition( gDigitSprite, CONST.DISPLAY_CENTRE_X - DIGIT_WIDTHS[ tens ], 186 );
+			gPlatform.setSpritePosition( gDigitSprite, CONST.DISPLAY_CENTRE_X - DIGIT_WIDTHS[ tens ], Prefs.LEVEL_SELECT_DIGITS_Y );
 			gPlatform.paintSprite( gDigitSprite );
 
 			gPlatform.setSpriteFrame( gDigitSprite, ones );
-			gPlatform.setSpritePosition( gDigitSprite, CONST.DISPLAY_CENTRE_X, 186 );
+			gPlatform.setSpritePosition( gDigitSprite, CONST.DISPLAY_CENTRE_X, Prefs.LEVEL_SELECT_DIGITS_Y );
 			gPlatform.paintSprite( gDigitSprite );
 		}
 
@@ -967,7 +963,7 @@ namespace CyroRo
 					gaSirCooler[ i ].paintExplode();
 				}
 
-				if( giPauseFrames < 25 )
+				if( giPauseFrames < Prefs.WIBBLE_TEXT_FRAMES )
 				{
 					gPlatform.drawBitmapFontSineString( gGame.gBMPFontMenu, gszLevelWibble, CONST.DISPLAY_CENTRE_X, ( CONST.GAME_HEIGHT >> 1 ) + 24, 1, false );
 				}
@@ -1188,12 +1184,12 @@ namespace CyroRo
 				&& anyOpen )
 			{
 				gbIsThrobbing = true;
-				gGame.loopSound( 263 );
+				gGame.loopSound( Prefs.SFX_DOORTHROB );
 			}
 			else if( gbIsThrobbing && !anyOpen )
 			{
 				gbIsThrobbing = false;
-				gGame.stopSound( 263 );
+				gGame.stopSound( Prefs.SFX_DOORTHROB );
 			}
 
 			return allOpen;
@@ -1210,7 +1206,7 @@ namespace CyroRo
 
 			giPauseFrames = 0;
 
-			gGame.stopSound( 263 );
+			gGame.stopSound( Prefs.SFX_DOORTHROB );
 			gbIsThrobbing = false;
 					
 			for( i = 0; i < max; i++ )
@@ -1219,9 +1215,9 @@ namespace CyroRo
 
 				// Each chest and its baby are delayed 8 frames times their index, so they open one
 				// after another.
-				c.reveal( i * 8 );
+				c.reveal( i * Prefs.CHEST_OPEN_DELAY );
 
-				gaEvdeniaBaby[ i ].reveal( i * 8, c.getSpriteX() + ( CONST.TILE_WIDTH >> 1 ), c.getSpriteY(), gEvdenia.getSpriteCentreX(), gEvdenia.getSpriteCentreY() - 33 );
+				gaEvdeniaBaby[ i ].reveal( i * Prefs.CHEST_OPEN_DELAY, c.getSpriteX() + ( CONST.TILE_WIDTH >> 1 ), c.getSpriteY(), gEvdenia.getSpriteCentreX(), gEvdenia.getSpriteCentreY() + Prefs.BABY_COLLECT_Y_OFFSET );
 			}
 
 			gbPaintEvdeniaBabies = true;
@@ -1291,7 +1287,7 @@ namespace CyroRo
 
 		private void spawnLevel()
 		{
-			gGame.stopSound( 263 );
+			gGame.stopSound( Prefs.SFX_DOORTHROB );
 			gbIsThrobbing = false;
 			gLevelStartPass = 0;
 			initLevelTrans();
@@ -1321,7 +1317,7 @@ namespace CyroRo
 				gPlatform.playMusic( gGame.gMusicGamePlaying, true );
 			}
 			
-			gGame.playSound( 286 );
+			gGame.playSound( Prefs.SFX_TRANSITION );
 
 			gState = STATE_LEVEL_START;
 		}
@@ -1349,7 +1345,7 @@ namespace CyroRo
 
 			// Only five levels exist. After the last one, the level wraps to 0 and the credits are
 			// shown.
-			if( gCurrentLevel == 5 )
+			if( gCurrentLevel == Prefs.NUM_LEVELS )
 			{
 				gCurrentLevel = 0;
 
@@ -1409,7 +1405,7 @@ namespace CyroRo
 
 					giPauseFrames++;
 
-					if( giPauseFrames == 25 )
+					if( giPauseFrames == Prefs.WIBBLE_TEXT_FRAMES )
 					{
 						gState = Main.STATE_UPDATE;
 					}
