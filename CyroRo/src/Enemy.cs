@@ -64,27 +64,27 @@ namespace CyroRo
     private object	gImgEnemyWalkUp;
     private int	        gSFX;
     private int[]      gaSFX_Droid = {
-                             277,
-                             278,
-                             280,
-                             283,
-                             284
+                             Prefs.SFX_ROBO2,
+                             Prefs.SFX_ROBO4,
+                             Prefs.SFX_ROBO7,
+                             Prefs.SFX_ROBO9,
+                             Prefs.SFX_SWEEP
                          };
     private int[]       gaSFX_DroidHit = {
-                             279,
-                             281,
-                             282
+                             Prefs.SFX_ROBO6,
+                             Prefs.SFX_ROBO74,
+                             Prefs.SFX_ROBO75
                          };
     private int[]       gaSFX_Vernimb = {
-                             265,
-                             266,
-                             267,
-                             268,
-                             285
+                             Prefs.SFX_GROAN1,
+                             Prefs.SFX_GROAN4,
+                             Prefs.SFX_GRUNT2,
+                             Prefs.SFX_GRUNT3,
+                             Prefs.SFX_TEEEGA
                          };
     private int[]       gaSFX_Explode = {
-                             272,
-                             273
+                             Prefs.SFX_LASERZAP1,
+                             Prefs.SFX_LASERZAP2
                          };
     private int	        gSpriteType;
     private int	        gSpriteWidth;
@@ -124,19 +124,19 @@ namespace CyroRo
       // Vernimb is a 64 x 72
       if( spriteType == ENEMY_VERNIMB )
       {
-        this.gSpriteWidth = 64;
-        this.gSpriteHeight = 72;
-        this.gSpriteOffsetX = -8;
-        this.gSpriteOffsetY = -20;
-        this.gCollisionRadius = 34;
+        this.gSpriteWidth = Prefs.ENEMY_SPRITE_WIDTH;
+        this.gSpriteHeight = Prefs.ENEMY_SPRITE_HEIGHT;
+        this.gSpriteOffsetX = Prefs.ENEMY_SPRITE_OFFSET_X;
+        this.gSpriteOffsetY = Prefs.ENEMY_SPRITE_OFFSET_Y;
+        this.gCollisionRadius = Prefs.ENEMY_COLLISION_RADIUS;
       }
       else
       {
-        this.gSpriteWidth = 48;
-        this.gSpriteHeight = 60;
-        this.gSpriteOffsetX = 0;
-        this.gSpriteOffsetY = -12;
-        this.gCollisionRadius = 26;
+        this.gSpriteWidth = Prefs.DROID_SPRITE_WIDTH;
+        this.gSpriteHeight = Prefs.DROID_SPRITE_HEIGHT;
+        this.gSpriteOffsetX = Prefs.DROID_SPRITE_OFFSET_X;
+        this.gSpriteOffsetY = Prefs.DROID_SPRITE_OFFSET_Y;
+        this.gCollisionRadius = Prefs.DROID_COLLISION_RADIUS;
       }
 
       this.gSprite = gPlatform.createSprite( imgDown, this.gSpriteWidth, this.gSpriteHeight );
@@ -154,11 +154,11 @@ namespace CyroRo
 
       // Sets the sprite image before setSpriteXY positions it.
       this.setState( STATE_NORMAL );
-      this.setSpriteXY( xTile * 48, yTile * 48 );
+      this.setSpriteXY( xTile * Prefs.MAP_TILE_WIDTH, yTile * Prefs.MAP_TILE_HEIGHT );
 
       // The map is stored row-major, 11 tiles wide, so offset ±1 is left/right and ±11 is up/down.
       // For example, tile (3,2) gives offset 25.
-      offset = this.gyTile * 11 + this.gxTile;
+      offset = this.gyTile * Prefs.MAP_WIDTH + this.gxTile;
 
       switch( type )
       {
@@ -167,7 +167,7 @@ namespace CyroRo
         case ENEMY_CLOCKWISE:
           if( !this.gMain.checkTile(offset - 1) )
             this.gDirection = WALK_DIRECTION_UP;
-          else if( !this.gMain.checkTile(offset - 11) )
+          else if( !this.gMain.checkTile(offset - Prefs.MAP_WIDTH) )
             this.gDirection = WALK_DIRECTION_RIGHT;
           else if( !this.gMain.checkTile(offset + 1) )
             this.gDirection = WALK_DIRECTION_UP;
@@ -178,7 +178,7 @@ namespace CyroRo
         case ENEMY_ANTICW:
           if( !this.gMain.checkTile(offset + 1) )
             this.gDirection = WALK_DIRECTION_UP;
-          else if( !this.gMain.checkTile(offset + 11) )
+          else if( !this.gMain.checkTile(offset + Prefs.MAP_WIDTH) )
             this.gDirection = WALK_DIRECTION_LEFT;
           else if( !this.gMain.checkTile(offset - 1) )
             this.gDirection = WALK_DIRECTION_DOWN;
@@ -346,7 +346,7 @@ namespace CyroRo
 
       gxTile = this.gxDestTile;
       gyTile = this.gyDestTile;
-      offset = this.gyTile * 11 + this.gxTile;
+      offset = this.gyTile * Prefs.MAP_WIDTH + this.gxTile;
 
 
       // A move into a neighbour needs all three checks: a passable tile, no chest, and no other
@@ -357,13 +357,13 @@ namespace CyroRo
           if( this.gDirection == WALK_DIRECTION_STILL )
           {
             // On the first tick of a pause, a sound plays with chance 1 in 5.
-            if( this.pauseTimer == 0 && gPlatform.random(5) == 1 )
+            if( this.pauseTimer == 0 && gPlatform.random(Prefs.ENEMY_RELEASED_SFX_RND) == 1 )
             {
               this.gGame.playSound( this.gSFX );
             }
 
             // A homing enemy waits 20 ticks after stopping before it re-aims.
-            if( ++this.pauseTimer < 20 )
+            if( ++this.pauseTimer < Prefs.ENEMY_RELEASED_PAUSE_FRAMES )
               break;
           }
 
@@ -396,7 +396,7 @@ namespace CyroRo
           if( playerTileY < this.gyTile )
           {
             // UP
-            if( gMain.checkTile( offset - 11 ) &&
+            if( gMain.checkTile( offset - Prefs.MAP_WIDTH ) &&
                 gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                 gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null )
             {
@@ -406,7 +406,7 @@ namespace CyroRo
           else if( playerTileY > this.gyTile )
           {
             // Down
-            if( gMain.checkTile( offset + 11 ) &&
+            if( gMain.checkTile( offset + Prefs.MAP_WIDTH ) &&
                 gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                 gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null )
             {
@@ -420,14 +420,14 @@ namespace CyroRo
           switch( this.gDirection )
           {
             case WALK_DIRECTION_STILL:
-              if( this.pauseTimer == 0 && gPlatform.random(5) == 1 )
+              if( this.pauseTimer == 0 && gPlatform.random(Prefs.ENEMY_RELEASED_SFX_RND) == 1 )
               {
                 this.gGame.playSound( this.gSFX );
               }
 
               // After the 20 tick pause, a patroller tries right before left, or down before up.
               // If both are blocked it stays STILL and starts another pause.
-              if( ++this.pauseTimer == 20 )
+              if( ++this.pauseTimer == Prefs.ENEMY_RELEASED_PAUSE_FRAMES )
               {
                 this.pauseTimer = 0;
                 switch( this.gType )
@@ -450,13 +450,13 @@ namespace CyroRo
 
                   case ENEMY_VERTICAL:
                     //Check up/down
-                    if( gMain.checkTile(offset + 11) &&
+                    if( gMain.checkTile(offset + Prefs.MAP_WIDTH) &&
                         gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                         gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null )
                     {
                       this.gDirection = WALK_DIRECTION_DOWN;
                     }
-                    else if( gMain.checkTile(offset - 11) &&
+                    else if( gMain.checkTile(offset - Prefs.MAP_WIDTH) &&
                              gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                              gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null )
                     {
@@ -488,7 +488,7 @@ namespace CyroRo
               }
               break;
             case WALK_DIRECTION_UP:
-              if( !(gMain.checkTile(offset - 11) &&
+              if( !(gMain.checkTile(offset - Prefs.MAP_WIDTH) &&
                     gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                     gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null) )
               {
@@ -497,7 +497,7 @@ namespace CyroRo
               }
               break;
             case WALK_DIRECTION_DOWN:
-              if( !(gMain.checkTile(offset + 11) &&
+              if( !(gMain.checkTile(offset + Prefs.MAP_WIDTH) &&
                     gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                     gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null) )
               {
@@ -514,14 +514,14 @@ namespace CyroRo
         case ENEMY_CLOCKWISE:
           if( this.gDirection == WALK_DIRECTION_STILL )
           {
-            if( this.pauseTimer == 0 && gPlatform.random(5) == 1 )
+            if( this.pauseTimer == 0 && gPlatform.random(Prefs.ENEMY_RELEASED_SFX_RND) == 1 )
             {
               this.gGame.playSound( this.gSFX );
             }
 
             // After the pause, gNextDir is applied and falls through to the switch below, so the
             // new direction is still checked before any step.
-            if( ++this.pauseTimer == 20 )
+            if( ++this.pauseTimer == Prefs.ENEMY_RELEASED_PAUSE_FRAMES )
             {
               this.pauseTimer = 0;
               this.gDirection = this.gNextDir;
@@ -539,7 +539,7 @@ namespace CyroRo
               {
                 this.gDirection = WALK_DIRECTION_LEFT;
               }
-              else if( gMain.checkTile(offset - 11) &&
+              else if( gMain.checkTile(offset - Prefs.MAP_WIDTH) &&
                        gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                        gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null )
               {
@@ -560,7 +560,7 @@ namespace CyroRo
               {
                 this.gDirection = WALK_DIRECTION_RIGHT;
               }
-              else if( gMain.checkTile(offset + 11) &&
+              else if( gMain.checkTile(offset + Prefs.MAP_WIDTH) &&
                        gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                        gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null )
               {
@@ -575,7 +575,7 @@ namespace CyroRo
               break;
 
             case WALK_DIRECTION_UP:
-              if( gMain.checkTile(offset - 11) &&
+              if( gMain.checkTile(offset - Prefs.MAP_WIDTH) &&
                   gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                   gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null )
               {
@@ -596,7 +596,7 @@ namespace CyroRo
               break;
 
             case WALK_DIRECTION_DOWN:
-              if( gMain.checkTile(offset + 11) &&
+              if( gMain.checkTile(offset + Prefs.MAP_WIDTH) &&
                   gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                   gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null )
               {
@@ -622,12 +622,12 @@ namespace CyroRo
         case ENEMY_ANTICW:
           if( this.gDirection == WALK_DIRECTION_STILL )
           {
-            if( this.pauseTimer == 0 && gPlatform.random(5) == 1 )
+            if( this.pauseTimer == 0 && gPlatform.random(Prefs.ENEMY_RELEASED_SFX_RND) == 1 )
             {
               this.gGame.playSound( this.gSFX );
             }
 
-            if( ++this.pauseTimer == 20 )
+            if( ++this.pauseTimer == Prefs.ENEMY_RELEASED_PAUSE_FRAMES )
             {
               this.pauseTimer = 0;
               this.gDirection = this.gNextDir;
@@ -645,7 +645,7 @@ namespace CyroRo
               {
                 this.gDirection = WALK_DIRECTION_LEFT;
               }
-              else if( gMain.checkTile(offset + 11) &&
+              else if( gMain.checkTile(offset + Prefs.MAP_WIDTH) &&
                        gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                        gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null )
               {
@@ -666,7 +666,7 @@ namespace CyroRo
               {
                 this.gDirection = WALK_DIRECTION_RIGHT;
               }
-              else if( gMain.checkTile(offset - 11) &&
+              else if( gMain.checkTile(offset - Prefs.MAP_WIDTH) &&
                        gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                        gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null )
               {
@@ -681,7 +681,7 @@ namespace CyroRo
               break;
 
             case WALK_DIRECTION_UP:
-              if( gMain.checkTile(offset - 11) &&
+              if( gMain.checkTile(offset - Prefs.MAP_WIDTH) &&
                   gMain.findChest(this.gxTile, this.gyTile - 1) == null &&
                   gMain.findEnemy(this, this.gxTile, this.gyTile - 1) == null )
               {
@@ -702,7 +702,7 @@ namespace CyroRo
               break;
 
             case WALK_DIRECTION_DOWN:
-              if( gMain.checkTile(offset + 11) &&
+              if( gMain.checkTile(offset + Prefs.MAP_WIDTH) &&
                   gMain.findChest(this.gxTile, this.gyTile + 1) == null &&
                   gMain.findEnemy(this, this.gxTile, this.gyTile + 1) == null )
               {
@@ -768,13 +768,13 @@ namespace CyroRo
       if( this.gExplodeFrame == 0 )
       {
         // Plays on the first frame only, because gExplodeFrame is incremented after.
-        this.gGame.playSound( 289 );
+        this.gGame.playSound( Prefs.SFX_WIBBLE );
       }
 
-      if( this.gExplodeFrame < 37 )
+      if( this.gExplodeFrame < Prefs.ENEMY_EXPLODE_WOBBLE_FRAMES )
       {
         this.gPlatform.drawRegion( gImgEnemyWalkDown, 0, 0, this.gSpriteWidth, this.gSpriteHeight, 0, 
-                                   x - 4 + gPlatform.random(8), y - 4 + gPlatform.random(8) );
+                                   x - 4 + gPlatform.random(Prefs.ENEMY_EXPLODE_X_MAX), y - 4 + gPlatform.random(Prefs.ENEMY_EXPLODE_Y_MAX) );
         this.gExplodeFrame++;
       }
       else
@@ -822,7 +822,7 @@ namespace CyroRo
           {
             // Re-decides only on exact 48 pixel boundaries. The 2 pixel step divides 48, so
             // alignment is always reached.
-            if( (this.gx % 48) == 0 && (this.gy % 48) == 0)
+            if( (this.gx % Prefs.MAP_TILE_WIDTH) == 0 && (this.gy % Prefs.MAP_TILE_HEIGHT) == 0)
             {
               this.chooseDirection();
             }
@@ -839,22 +839,22 @@ namespace CyroRo
                   break;
                 case WALK_DIRECTION_LEFT:
                   this.gPlatform.setSpriteImage( this.gSprite, this.gImgEnemyWalkLeft, this.gSpriteWidth, this.gSpriteHeight );
-                  this.gx -= 2;
+                  this.gx -= Prefs.ENEMY_WALK_SPEED;
                   break;
 
                 case WALK_DIRECTION_RIGHT:
                   this.gPlatform.setSpriteImage( this.gSprite, this.gImgEnemyWalkRight, this.gSpriteWidth, this.gSpriteHeight );
-                  this.gx += 2;
+                  this.gx += Prefs.ENEMY_WALK_SPEED;
                   break;
 
                 case WALK_DIRECTION_UP:
                   this.gPlatform.setSpriteImage( this.gSprite, this.gImgEnemyWalkUp, this.gSpriteWidth, this.gSpriteHeight );
-                  this.gy -= 2;
+                  this.gy -= Prefs.ENEMY_WALK_SPEED;
                   break;
 
                 case WALK_DIRECTION_DOWN:
                   this.gPlatform.setSpriteImage( this.gSprite, this.gImgEnemyWalkDown, this.gSpriteWidth, this.gSpriteHeight );
-                  this.gy += 2;
+                  this.gy += Prefs.ENEMY_WALK_SPEED;
                   break;
               }
             }
