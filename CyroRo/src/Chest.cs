@@ -34,17 +34,17 @@ namespace CyroRo
             gbOpen = gbPushed = gbReveal = false;
             // The 48x58 frame is taller than the 48-pixel tile, and setSpriteXY draws it 10 pixels
             // higher to make up for that.
-            gSprite = gPlatform.createSprite(i,48,58);
-            setSpriteXY(xTile*48,yTile*48);
+            gSprite = gPlatform.createSprite(i,Prefs.CHEST_SPRITE_WIDTH,Prefs.CHEST_SPRITE_HEIGHT);
+            setSpriteXY(xTile*Prefs.MAP_TILE_WIDTH,yTile*Prefs.MAP_TILE_HEIGHT);
             // The starting frame is picked at random from the first six.
-            gPlatform.setSpriteFrame(gSprite,gPlatform.random(6));
+            gPlatform.setSpriteFrame(gSprite,gPlatform.random(Prefs.NUM_CHEST_SPRITE_FRAMES));
         }
 
         public void setSpriteXY(int x,int y)
         {
             gx = x;
             gy = y;
-            gPlatform.setSpritePosition(gSprite,x,-10+y);
+            gPlatform.setSpritePosition(gSprite,x,Prefs.CHEST_SPRITE_OFFSET_Y+y);
         }
 
         public object getSprite()
@@ -148,7 +148,7 @@ namespace CyroRo
                     gOpenDelay--;
                     if(gOpenDelay==0)
                     {
-                        gPlatform.setSpriteImage(gSprite,gImgOpen,48,58);
+                        gPlatform.setSpriteImage(gSprite,gImgOpen,Prefs.CHEST_SPRITE_WIDTH,Prefs.CHEST_SPRITE_HEIGHT);
                         gPlatform.setSpriteFrame(gSprite,0);
                     }
                 }
@@ -157,7 +157,7 @@ namespace CyroRo
                     // After the reveal, the frame advances every second update and then holds on
                     // the last frame.
                     gAnimDelay++;
-                    if(gAnimDelay==2)
+                    if(gAnimDelay==Prefs.CHEST_OPEN_ANIM_DELAY)
                     {
                         gAnimDelay = 0;
                         if(gPlatform.getSpriteFrame(gSprite) < gPlatform.getSpriteNumFrames(gSprite)-1)
@@ -171,7 +171,7 @@ namespace CyroRo
                 // When open but not revealed, the frame advances every second update with no stop
                 // at the last frame.
                 gAnimDelay++;
-                if(gAnimDelay==2)
+                if(gAnimDelay==Prefs.CHEST_ANIM_DELAY)
                 {
                     gAnimDelay = 0;
                     gPlatform.nextSpriteFrame(gSprite);

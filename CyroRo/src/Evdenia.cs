@@ -27,9 +27,9 @@ namespace CyroRo
     public const int	DIRECTION_DOWN  = 3;
     
     private int[]       gaSFX_Death = {
-                              276,
-                              274,
-                              275
+                              Prefs.SFX_OHNO,
+                              Prefs.SFX_NOOO,
+                              Prefs.SFX_NOOOOOO
                           };
     /// <summary>
     /// Idle animation sequence used while standing.
@@ -66,16 +66,16 @@ namespace CyroRo
       this.gChest = null;
       this.gDirection = DIRECTION_DOWN;
       this.gTimer = 0;
-      this.gPause = 4;
+      this.gPause = Prefs.NUM_PUSHPAUSEFRAMES;
       this.gnMoves = 0;
 
       this.setState( STATE_TELEPORT_IN );
 
-      this.gSprite = gPlatform.createSprite( this.gMain.gImgEvdeniaTeleport, 48, 74 );
+      this.gSprite = gPlatform.createSprite( this.gMain.gImgEvdeniaTeleport, Prefs.EVDENIA_TELEPORT_SPRITE_WIDTH, Prefs.EVDENIA_TELEPORT_SPRITE_HEIGHT );
       gPlatform.prevSpriteFrame( this.gSprite );
       this.setMapXY( mapX, mapY );
       // 55 - 74 = -19 pixels.
-      this.setSpriteXY( this.gx, this.gy + 55 - 74 );
+      this.setSpriteXY( this.gx, this.gy + Prefs.EVDENIA_SPRITE_HEIGHT - Prefs.EVDENIA_TELEPORT_SPRITE_HEIGHT );
       gAnimTimer = 0;
     }
 
@@ -95,19 +95,19 @@ namespace CyroRo
         // Teleport-out plays forwards from frame 0; update hands over to Main when frame 9 is
         // reached.
         case STATE_TELEPORT_OUT:
-          this.gGame.playSound( 261 );
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaTeleport, 48, 74 );
+          this.gGame.playSound( Prefs.SFX_BONUS );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaTeleport, Prefs.EVDENIA_TELEPORT_SPRITE_WIDTH, Prefs.EVDENIA_TELEPORT_SPRITE_HEIGHT );
           gPlatform.setSpriteFrameSequence( this.gSprite, null );
           this.gPlatform.setSpriteFrame( this.gSprite, 0 );
-          this.setSpriteXY( this.gx, this.gy + 66 - 74 );
+          this.setSpriteXY( this.gx, this.gy + Prefs.EVDENIA_COLLECT_SPRITE_HEIGHT - Prefs.EVDENIA_TELEPORT_SPRITE_HEIGHT );
           gAnimTimer = 0;
           gPause = 1;
           gDirection = DIRECTION_DOWN;
           break;
 
         case STATE_COLLECT:
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaCollect, 48, 66 );
-          this.setSpriteXY( this.gx, this.gy + 55 - 66 );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaCollect, Prefs.EVDENIA_COLLECT_SPRITE_WIDTH, Prefs.EVDENIA_COLLECT_SPRITE_HEIGHT );
+          this.setSpriteXY( this.gx, this.gy + Prefs.EVDENIA_SPRITE_HEIGHT - Prefs.EVDENIA_COLLECT_SPRITE_HEIGHT );
           gPlatform.setSpriteFrameSequence( this.gSprite, null );
           this.gPlatform.setSpriteFrame( this.gSprite, 0 );
           gAnimTimer = 0;
@@ -117,16 +117,16 @@ namespace CyroRo
           switch( this.gDirection )
           {
             case DIRECTION_UP:
-              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkUp, 48, 55 );
+              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkUp, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
               break;
             case DIRECTION_DOWN:
-              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkDown, 48, 55 );
+              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkDown, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
               break;
             case DIRECTION_LEFT:
-              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkLeft, 48, 55 );
+              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkLeft, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
               break;
             case DIRECTION_RIGHT:
-              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkRight, 48, 55 );
+              this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkRight, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
               break;
           }
           this.gPlatform.setSpriteFrameSequence( this.gSprite, this.gaAnimSeq );
@@ -144,11 +144,11 @@ namespace CyroRo
           }
           else
           {
-            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkLeft, 48, 55 );
+            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkLeft, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
             this.gPlatform.setSpriteFrame( this.gSprite, 0 );
             if( this.gChest != null )
             {
-              this.gGame.playSound( 291 );
+              this.gGame.playSound( Prefs.SFX_ZCRATE );
             }
           }
           break;
@@ -162,11 +162,11 @@ namespace CyroRo
           }
           else
           {
-            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkRight, 48, 55 );
+            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkRight, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
             this.gPlatform.setSpriteFrame( this.gSprite, 0 );
             if( this.gChest != null )
             {
-              this.gGame.playSound( 291 );
+              this.gGame.playSound( Prefs.SFX_ZCRATE );
             }
           }
           break;
@@ -180,11 +180,11 @@ namespace CyroRo
           }
           else
           {
-            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkUp, 48, 55 );
+            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkUp, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
             this.gPlatform.setSpriteFrame( this.gSprite, 0 );
             if( this.gChest != null )
             {
-              this.gGame.playSound( 291 );
+              this.gGame.playSound( Prefs.SFX_ZCRATE );
             }
           }
           break;
@@ -198,11 +198,11 @@ namespace CyroRo
           }
           else
           {
-            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkDown, 48, 55 );
+            this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaWalkDown, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
             this.gPlatform.setSpriteFrame( this.gSprite, 0 );
             if( this.gChest != null )
             {
-              this.gGame.playSound( 291 );
+              this.gGame.playSound( Prefs.SFX_ZCRATE );
             }
           }
           break;
@@ -210,7 +210,7 @@ namespace CyroRo
         case STATE_DEAD:
           this.gGame.playSound( this.gaSFX_Death[gPlatform.random(this.gaSFX_Death.Length)] );
           this.gDirection = DIRECTION_DOWN;
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaDead, 48, 55 );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgEvdeniaDead, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
           gPlatform.setSpriteFrameSequence( this.gSprite, null );
           this.gPlatform.setSpriteFrame( this.gSprite, 0 );
           break;
@@ -222,20 +222,20 @@ namespace CyroRo
     {
       // Rounds to the nearest tile: adding half a tile before dividing. Example: gx=30 maps to
       // tile 1.
-      return (this.gx + 24) / 48;
+      return (this.gx + Prefs.MAP_TILE_WIDTH_HALF) / Prefs.MAP_TILE_WIDTH;
     }
 
     public int
     getMapY()
     {
       // 27 is used instead of 24, so the vertical tile switches slightly later than halfway.
-      return (this.gy + 27) / 48;
+      return (this.gy + 27) / Prefs.MAP_TILE_HEIGHT;
     }
 
     public void
     setMapXY( int x, int y )
     {
-      this.setSpriteXY( x * 48, y * 48 );
+      this.setSpriteXY( x * Prefs.MAP_TILE_WIDTH, y * Prefs.MAP_TILE_HEIGHT );
     }
 
     public object
@@ -247,14 +247,14 @@ namespace CyroRo
     public int
     getSpriteCentreX()
     {
-      return this.gx + 48/2;
+      return this.gx + Prefs.EVDENIA_SPRITE_WIDTH/2;
     }
 
     public int
     getSpriteCentreY()
     {
       // Matches the -8 drawing offset used in setSpriteXY.
-      return -8 + this.gy + 55/2;
+      return Prefs.EVDENIA_SPRITE_OFFSET_Y + this.gy + Prefs.EVDENIA_SPRITE_HEIGHT/2;
     }
 
     public void
@@ -263,7 +263,7 @@ namespace CyroRo
       this.gx = x;
       this.gy = y;
       // All player sprites are drawn 8 pixels higher than the logical position.
-      this.gPlatform.setSpritePosition( this.gSprite, x, -8 + y );
+      this.gPlatform.setSpritePosition( this.gSprite, x, Prefs.EVDENIA_SPRITE_OFFSET_Y + y );
     }
 
     public void
@@ -285,48 +285,48 @@ namespace CyroRo
     private void
     walkLeft()
     {
-      this.gx -= 6;
+      this.gx -= Prefs.EVDENIA_WALK_SPEED;
       this.setSpriteXY( this.gx, this.gy );
       if( this.gChest != null )
       {
         this.gChest.setDestMapXY( this.gChest.getMapX() - 1, this.gChest.getMapY() );
-        this.gChest.setSpriteXY( this.gChest.getSpriteX() - 6, this.gChest.getSpriteY() );
+        this.gChest.setSpriteXY( this.gChest.getSpriteX() - Prefs.EVDENIA_WALK_SPEED, this.gChest.getSpriteY() );
       }
     }
 
     private void
     walkRight()
     {
-      this.gx += 6;
+      this.gx += Prefs.EVDENIA_WALK_SPEED;
       this.setSpriteXY( this.gx, this.gy );
       if( this.gChest != null )
       {
         this.gChest.setDestMapXY( this.gChest.getMapX() + 1, this.gChest.getMapY() );
-        this.gChest.setSpriteXY( this.gChest.getSpriteX() + 6, this.gChest.getSpriteY() );
+        this.gChest.setSpriteXY( this.gChest.getSpriteX() + Prefs.EVDENIA_WALK_SPEED, this.gChest.getSpriteY() );
       }
     }
 
     private void
     walkUp()
     {
-      this.gy -= 6;
+      this.gy -= Prefs.EVDENIA_WALK_SPEED;
       this.setSpriteXY( this.gx, this.gy );
       if( this.gChest != null )
       {
         this.gChest.setDestMapXY( this.gChest.getMapX(), this.gChest.getMapY() - 1 );
-        this.gChest.setSpriteXY( this.gChest.getSpriteX(), this.gChest.getSpriteY() - 6 );
+        this.gChest.setSpriteXY( this.gChest.getSpriteX(), this.gChest.getSpriteY() - Prefs.EVDENIA_WALK_SPEED );
       }
     }
 
     private void
     walkDown()
     {
-      this.gy += 6;
+      this.gy += Prefs.EVDENIA_WALK_SPEED;
       this.setSpriteXY( this.gx, this.gy );
       if( this.gChest != null )
       {
         this.gChest.setDestMapXY( this.gChest.getMapX(), this.gChest.getMapY() + 1 );
-        this.gChest.setSpriteXY( this.gChest.getSpriteX(), this.gChest.getSpriteY() + 6 );
+        this.gChest.setSpriteXY( this.gChest.getSpriteX(), this.gChest.getSpriteY() + Prefs.EVDENIA_WALK_SPEED );
       }
     }
 
@@ -334,20 +334,20 @@ namespace CyroRo
     setAnimToPush()
     {
       // A push forces a 4 tick pause before the next input at each tile.
-      this.gPause = 4;
+      this.gPause = Prefs.NUM_PUSHPAUSEFRAMES;
       switch( this.gDirection )
       {
         case DIRECTION_UP:
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoUp, 48, 55 );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoUp, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
           break;
         case DIRECTION_DOWN:
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoDown, 48, 55 );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoDown, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
           break;
         case DIRECTION_LEFT:
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoLeft, 48, 55 );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoLeft, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
           break;
         case DIRECTION_RIGHT:
-          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoRight, 48, 55 );
+          this.gPlatform.setSpriteImage( this.gSprite, this.gMain.gImgCyroRoRight, Prefs.EVDENIA_SPRITE_WIDTH, Prefs.EVDENIA_SPRITE_HEIGHT );
           break;
       }
       this.gPlatform.setSpriteFrame( this.gSprite, 0 );
@@ -401,7 +401,7 @@ namespace CyroRo
 
       mapx = this.getMapX();
       mapy = this.getMapY();
-      tileoffset = ( (mapy * 11) + mapx );
+      tileoffset = ( (mapy * Prefs.MAP_WIDTH) + mapx );
 
       chest = gMain.findChest(mapx + right, mapy + down);
 
@@ -411,7 +411,7 @@ namespace CyroRo
         // offset is tileoffset + 2·right + 22·down.
         if( this.gMain.findChest(mapx + right * 2, mapy + down * 2) == null &&
             this.gMain.findEnemy(mapx + right * 2, mapy + down * 2) == null &&
-            this.gMain.checkTile(tileoffset + right * 2 + down * 2 * 11) == true )
+            this.gMain.checkTile(tileoffset + right * 2 + down * 2 * Prefs.MAP_WIDTH) == true )
         {
           this.gChest = chest;
           // When the state is unchanged, the player is already walking that way. The chest is
@@ -425,7 +425,7 @@ namespace CyroRo
       }
       else if( state != this.gState )
       {
-        if( this.gMain.checkTile(tileoffset + right + down * 11) == true )
+        if( this.gMain.checkTile(tileoffset + right + down * Prefs.MAP_WIDTH) == true )
         {
           this.setState( state );
         }
@@ -445,7 +445,7 @@ namespace CyroRo
       {
         // Everything below runs only on exact 48 pixel alignment; 6 divides 48, so each step takes
         // 8 updates.
-        if( (this.gx % 48) == 0 && (this.gy % 48) == 0)
+        if( (this.gx % Prefs.MAP_TILE_WIDTH) == 0 && (this.gy % Prefs.MAP_TILE_HEIGHT) == 0)
         {
           // Pause between sprite evdenia blocks
           if( this.gPause > 0 )
@@ -505,16 +505,16 @@ namespace CyroRo
 
         case STATE_DEAD:
           // Frame 19 marks the end of the death animation.
-          if( this.gPlatform.getSpriteFrame(this.gSprite) == 19 )
+          if( this.gPlatform.getSpriteFrame(this.gSprite) == Prefs.EVDENIA_DEATH_FRAMES - 1 )
           {
-            this.gMain.setState( 6 );
+            this.gMain.setState( Main.STATE_RESTART );
             return;
           }
           break;
 
         case STATE_TELEPORT_IN:
           this.gAnimTimer++;
-          if( this.gAnimTimer == 3 )
+          if( this.gAnimTimer == Prefs.EVDENIA_TELEPORT_ANIM_DELAY )
           {
             this.gAnimTimer = 0;
             this.gPlatform.prevSpriteFrame( this.gSprite );
@@ -523,11 +523,11 @@ namespace CyroRo
             // back to the standing height.
             if( tempx == 8 )
             {
-              this.gGame.playSound( 261 );
+              this.gGame.playSound( Prefs.SFX_BONUS );
             }
-            else if( tempx == 9 )
+            else if( tempx == Prefs.EVDENIA_TELEPORT_FRAMES - 1 )
             {
-              this.gy -= 55 - 74;
+              this.gy -= Prefs.EVDENIA_SPRITE_HEIGHT - Prefs.EVDENIA_TELEPORT_SPRITE_HEIGHT;
               this.setSpriteXY( this.gx, this.gy );
               this.setState( STATE_STANDING );
             }
@@ -535,14 +535,14 @@ namespace CyroRo
           return;
 
         case STATE_TELEPORT_OUT:
-          if( this.gPlatform.getSpriteFrame(this.gSprite) == 9 )
+          if( this.gPlatform.getSpriteFrame(this.gSprite) == Prefs.EVDENIA_TELEPORT_FRAMES - 1 )
           {
-            this.gMain.setState( 5 );
+            this.gMain.setState( Main.STATE_LEVEL_COMPLETE );
           }
           else
           {
             gAnimTimer++;
-            if( this.gAnimTimer == 3 )
+            if( this.gAnimTimer == Prefs.EVDENIA_TELEPORT_ANIM_DELAY )
             {
               this.gAnimTimer = 0;
               this.gPlatform.nextSpriteFrame( this.gSprite );
@@ -552,7 +552,7 @@ namespace CyroRo
           return;
         case STATE_COLLECT:
           this.gAnimTimer++;
-          if( this.gAnimTimer == 2 )
+          if( this.gAnimTimer == Prefs.EVDENIA_COLLECT_ANIM_DELAY )
           {
             this.gAnimTimer = 0;
             this.gPlatform.nextSpriteFrame( this.gSprite );

@@ -35,33 +35,33 @@ namespace CyroRo
         private bool gbCollect;
 
         private int[] gaFrameSeq = {0,0,1,1,2,2,3,3,4,4,3,2,1};
-        private int[] gaSFX_Reveal = {262,288,290};
-        private int[] gaSFX_Collect ={257,258,264,271};
+        private int[] gaSFX_Reveal = {Prefs.SFX_BOO,Prefs.SFX_WHEYHEY,Prefs.SFX_YEEHOOO};
+        private int[] gaSFX_Collect ={Prefs.SFX_AAAHDAT,Prefs.SFX_BEEE,Prefs.SFX_EEEHOO,Prefs.SFX_HEHEHA};
 
         public EvdeniaBaby(Platform p,Game g,object imgBaby,
                            object imgCollect,object imgSparkle)
         {
             gPlatform = p;
             gGame = g;
-            gaSparkleCX = new int[5];
-            gaSparkleCY = new int[5];
+            gaSparkleCX = new int[Prefs.NUM_SPARKLE_FRAMES];
+            gaSparkleCY = new int[Prefs.NUM_SPARKLE_FRAMES];
 
-            gSpriteSparkle = p.createSprite(imgSparkle,32,24);
+            gSpriteSparkle = p.createSprite(imgSparkle,Prefs.SPARKLE_SPRITE_WIDTH,Prefs.SPARKLE_SPRITE_HEIGHT);
             p.setSpriteVisible(gSpriteSparkle,false);
 
             // The spin direction is chosen at random with the same magnitude in both directions.
             if(gPlatform.random(8)<4)
             {
-                gSin = gPlatform.sin(201);
-                gCos = gPlatform.cos(201);
+                gSin = gPlatform.sin(Prefs.BABY_ROTATE_ANGLE);
+                gCos = gPlatform.cos(Prefs.BABY_ROTATE_ANGLE);
             }
             else
             {
-                gSin = gPlatform.sin(-201);
-                gCos = gPlatform.cos(-201);
+                gSin = gPlatform.sin(-Prefs.BABY_ROTATE_ANGLE);
+                gCos = gPlatform.cos(-Prefs.BABY_ROTATE_ANGLE);
             }
 
-            gSprite = p.createSprite(imgBaby,32,34);
+            gSprite = p.createSprite(imgBaby,Prefs.BABY_SPRITE_WIDTH,Prefs.BABY_SPRITE_HEIGHT);
             p.setSpriteVisible(gSprite,false);
             p.setSpriteFrameSequence(gSprite,gaFrameSeq);
             p.setSpriteFrame(gSprite,gPlatform.random(gaFrameSeq.Length));
@@ -119,10 +119,10 @@ namespace CyroRo
             gbReveal = true;
             // The baby stays hidden for the caller's delay plus 22 updates.
             gRevealTimer = delay+22;
-            gSpinDiminishTimer = 2;
+            gSpinDiminishTimer = Prefs.BABY_ROTATE_DIMINISH_DELAY_FRAMES;
             // Filling the whole trail with the start point keeps older sparkles from being drawn
             // at stale positions.
-            for(int i=0; i<5; i++)
+            for(int i=0; i<Prefs.NUM_SPARKLE_FRAMES; i++)
             {
                 gaSparkleCX[i] = centreX;
                 gaSparkleCY[i] = centreY;
@@ -145,11 +145,11 @@ namespace CyroRo
                 }
             }
 
-            for(int i=0; i<5; i++)
+            for(int i=0; i<Prefs.NUM_SPARKLE_FRAMES; i++)
             {
                 gPlatform.setSpriteFrame(gSpriteSparkle,i);
-                gPlatform.setSpritePosition(gSpriteSparkle,gaSparkleCX[i]-16,
-                                            gaSparkleCY[i]-12);
+                gPlatform.setSpritePosition(gSpriteSparkle,gaSparkleCX[i]-Prefs.SPARKLE_SPRITE_WIDTH_HALF,
+                                            gaSparkleCY[i]-Prefs.SPARKLE_SPRITE_HEIGHT_HALF);
                 gPlatform.paintSprite(gSpriteSparkle);
             }
 
@@ -195,8 +195,8 @@ namespace CyroRo
                     int v = gy-by;
 
                     int q = u;
-                    u = ((u*gCos) - (v*gSin)) >> 10;
-                    v = ((q*gSin) + (v*gCos)) >> 10;
+                    u = ((u*gCos) - (v*gSin)) >> Platform.SCALE_SHIFT;
+                    v = ((q*gSin) + (v*gCos)) >> Platform.SCALE_SHIFT;
 
                     // The timer counts 2, 1, 0, then -1, so the offset shrinks only on every third
                     // update. Each step moves both axes 2 pixels closer to zero. An offset of (10,
@@ -205,15 +205,15 @@ namespace CyroRo
                     gSpinDiminishTimer--;
                     if(gSpinDiminishTimer<0)
                     {
-                        gSpinDiminishTimer = 2;
-                        if(gPlatform.abs(u)<2)
+                        gSpinDiminishTimer = Prefs.BABY_ROTATE_DIMINISH_DELAY_FRAMES;
+                        if(gPlatform.abs(u)<Prefs.BABY_ROTATE_DIMINISH_RATE)
                             u = 0;
                         else
-                            u += (u>0 ? -2 : +2);
-                        if(gPlatform.abs(v)<2)
+                            u += (u>0 ? -Prefs.BABY_ROTATE_DIMINISH_RATE : +Prefs.BABY_ROTATE_DIMINISH_RATE);
+                        if(gPlatform.abs(v)<Prefs.BABY_ROTATE_DIMINISH_RATE)
                             v = 0;
                         else
-                            v += (v>0 ? -2 : +2);
+                            v += (v>0 ? -Prefs.BABY_ROTATE_DIMINISH_RATE : +Prefs.BABY_ROTATE_DIMINISH_RATE);
 
                         // Collection fires only when both axes reach 0 in the same shrink step.
                         // The frame sequence is cleared so the collect image plays its frames in
@@ -224,7 +224,7 @@ namespace CyroRo
                                               gPlatform.random(
                                               gaSFX_Collect.Length)]);
                             gPlatform.setSpriteImage(gSprite,
-                                                     gImgCollect,32,34);
+                                                     gImgCollect,Prefs.BABY_SPRITE_WIDTH,Prefs.BABY_SPRITE_HEIGHT);
                             gPlatform.setSpriteFrameSequence(gSprite,null);
                             gPlatform.setSpriteFrame(gSprite,0);
                             gbCollect = true;

@@ -33,8 +33,8 @@ namespace CyroRo
 			gGame = g;
 			gMain = m;
 			
-			gSprite = gPlatform.createSprite( gMain.gImgSirCooler, 64, 64);
-			gSpriteShadow = gPlatform.createSprite( gMain.gImgSirCoolerShadow, 44, 16 );
+			gSprite = gPlatform.createSprite( gMain.gImgSirCooler, Prefs.SIRCOOLER_SPRITE_WIDTH, Prefs.SIRCOOLER_SPRITE_HEIGHT);
+			gSpriteShadow = gPlatform.createSprite( gMain.gImgSirCoolerShadow, Prefs.SIRCOOLER_SHADOW_SPRITE_WIDTH, Prefs.SIRCOOLER_SHADOW_SPRITE_HEIGHT );
 			
 			setState( STATE_NORMAL );
 			
@@ -132,7 +132,7 @@ namespace CyroRo
 			// Each pass draws one-pixel rows, one above and one below the centre, moving them
 			// apart by i * gExplodeDY. Rows further from the middle move further, so the sprite
 			// splits open vertically.
-			for( int i = 2; i < 32; i ++ )
+			for( int i = 2; i < Prefs.SIRCOOLER_SPRITE_HEIGHT_HALF; i ++ )
 			{
 				int dy = i * gExplodeDY;
 				
@@ -196,9 +196,8 @@ namespace CyroRo
 				{
 					// Looks one pixel plus half a tile ahead of the centre in the row it stands
 					// on, so it stops with its edge against a blocked tile. With gx = 72 (centre
-					// of column 1): (72 - 1 - 24) / 48 = 0, column 0. The 11 and 48 restate
-					// MAP_WIDTH and MAP_TILE_WIDTH.
-					tile= getMapY() * 11 + (gx - 1 - 24) / 48;
+					// of column 1): (72 - 1 - 24) / 48 = 0, column 0.
+					tile= getMapY() * Prefs.MAP_WIDTH + (gx - 1 - Prefs.MAP_TILE_WIDTH_HALF) / Prefs.MAP_TILE_WIDTH;
 				
 					if( gMain.checkTile( tile ) )
 					{
@@ -211,7 +210,7 @@ namespace CyroRo
 				{
 					// Leading right edge: with gx = 72, (72 + 1 + 24) / 48 = 2, so it tests column
 					// 2 before stepping.
-					tile = getMapY() * 11 + (gx + 1 + 24) / 48;
+					tile = getMapY() * Prefs.MAP_WIDTH + (gx + 1 + Prefs.MAP_TILE_WIDTH_HALF) / Prefs.MAP_TILE_WIDTH;
 				
 					if( gMain.checkTile( tile ) )
 					{
@@ -223,9 +222,8 @@ namespace CyroRo
 				//up or down?
 				if( playerSpriteCentreY < gy )
 				{
-					// Row is found from the leading top edge, column from the current centre; the
-					// 11 is the row stride, the same as MAP_WIDTH.
-					tile = (gy - 1 - 24) / 48 * 11 + getMapX();
+					// Row is found from the leading top edge, column from the current centre.
+					tile = (gy - 1 - Prefs.MAP_TILE_HEIGHT_HALF) / Prefs.MAP_TILE_HEIGHT * Prefs.MAP_WIDTH + getMapX();
 				
 					if( gMain.checkTile( tile ) )
 					{
@@ -236,7 +234,7 @@ namespace CyroRo
 				else
 				if( playerSpriteCentreY > gy )
 				{	
-					tile = (gy + 1 + 24) / 48 * 11 + getMapX();
+					tile = (gy + 1 + Prefs.MAP_TILE_HEIGHT_HALF) / Prefs.MAP_TILE_HEIGHT * Prefs.MAP_WIDTH + getMapX();
 				
 					if( gMain.checkTile( tile ) )
 					{
