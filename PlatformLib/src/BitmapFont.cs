@@ -42,7 +42,7 @@ namespace PlatformLib
         {
             int n = aCharMap.GetLength(0);
             char min = aCharMap[0];
-            int max = (char)min;
+            int max = min;
             int minOrd = min;
 
             for (int i = 0; i < n; i++) {
@@ -143,10 +143,10 @@ namespace PlatformLib
             int n = s.Length;
 
             for (i = 0; i < n; i++) {
-                int c = s.ToCharArray(i, 1)[0];
+                int c = s[i];
                 // A space advances by the spacing width instead of a glyph width, so spaces never
                 // need to be in the char map.
-                width += (ushort)c == 0x20 ? gSpacing : gaWidth[gCharIndex[c - gCharOffset]];
+                width += c == 0x20 ? gSpacing : gaWidth[gCharIndex[c - gCharOffset]];
             }
             return width;
         }
@@ -161,7 +161,7 @@ namespace PlatformLib
             dy = gSineDY;
             dir = gSineDir;
             for (int j = 0; j < f; j++) {
-                char c = s.ToCharArray(j, 1)[0];
+                char c = s[j];
                 if (c == ' ') {
                     x += gSpacing;
                 } else {

@@ -234,8 +234,7 @@ namespace PlatformLib
         /// </summary>
         public Object createSprite(Object i, int w, int h)
         {
-            CheekySprite s = new CheekySprite(this, i, w, h);
-            return s;
+            return new CheekySprite(this, i, w, h);
         }
         public void setSpriteImage(Object s, Object i, int w, int h)
         {
@@ -300,8 +299,7 @@ namespace PlatformLib
 
         public Object createBitmapFont(char[] aCharMap, int[] aCharWidth, int CharSpacing, int spriteWidth, int spriteHeight, Object imgFont)
         {
-            BitmapFont bf = new BitmapFont(this, aCharMap, aCharWidth, CharSpacing, spriteWidth, spriteHeight, imgFont);
-            return bf;
+            return new BitmapFont(this, aCharMap, aCharWidth, CharSpacing, spriteWidth, spriteHeight, imgFont);
         }
         public void setBitmapFontCharMap(Object bf, char[] aCharMap)
         {
@@ -420,12 +418,11 @@ namespace PlatformLib
         {
         }
         /// <summary>
-        /// The colour is 0xRRGGBB. Red is shifted by Platform.TOP, which is 16, so for c = 0x336699
-        /// this gives R=0x33, G=0x66, B=0x99.
+        /// The colour is 0xRRGGBB, so for c = 0x336699 this gives R=0x33, G=0x66, B=0x99.
         /// </summary>
         public void cls(int c)
         {
-            gDC.Clear(new Color((byte)((c >> Platform.TOP) & 0xff), (byte)((c >> 8) & 0xff), (byte)(c & 0xff)));
+            gDC.Clear(new Color((byte)((c >> 16) & 0xff), (byte)((c >> 8) & 0xff), (byte)(c & 0xff)));
         }
         public void setProperty(int prop, bool value)
         {
@@ -584,8 +581,7 @@ namespace PlatformLib
                 }
                 m_szFile = "resource\\" + m_szFile;
             }
-            Texture2D res = content.Load<Texture2D>(m_szFile);
-            return res;
+            return content.Load<Texture2D>(m_szFile);
         }
 
         /// <summary>
