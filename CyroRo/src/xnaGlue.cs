@@ -56,7 +56,7 @@ namespace CyroRo
 		{
 			spriteBatch = new SpriteBatch(graphics.GraphicsDevice);
 
-			// PlatformFrame is completely independant, knowing nothing about the game. MonoGame
+			// The platform is completely independent, knowing nothing about the game. MonoGame
 			// leaves Title null until it is set, where XNA held the assembly's title.
 			gPlatform = new Platform(
 				Services, graphics.GraphicsDevice, spriteBatch, Window.Title ?? GetType().Assembly.GetName().Name);
